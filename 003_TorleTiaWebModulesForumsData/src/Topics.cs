@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
-using TorleTia.WebModules.Core;
 using TorleTia.WebModules.Data;
 
 namespace TorleTia.WebModules.Forums.Data

@@ -79,7 +79,7 @@ namespace TorleTia.WebModules.Forums.Web
 			int CurrPage = (PageNumber.Text == "0") ? 1 : int.Parse(PageNumber.Text);
 			TorleTia.WebModules.Forums.Business.Forum f = new TorleTia.WebModules.Forums.Business.Forum();
 
-			DataSet theResults = f.GetTopicsByField(0,CurrPage, ref  totalRecords);
+			DataSet theResults = f.GetTopicsByField(0,CurrPage, out totalRecords);
 			TopicsGrid.DataSource = theResults.Tables[0].DefaultView;
 			TopicsGrid.DataBind();
 
@@ -145,7 +145,7 @@ namespace TorleTia.WebModules.Forums.Web
 		{
 			if(!canModerateForums)
 				Response.Redirect("../Users/Login.aspx?ShowError=2", true);
-			Topic t = new Topic((int)TopicsGrid.DataKeys[e.Item.ItemIndex]);
+			Business.Topic t = new Business.Topic((int)TopicsGrid.DataKeys[e.Item.ItemIndex]);
 			t.Delete();
 			this.BindGrid();
 		}

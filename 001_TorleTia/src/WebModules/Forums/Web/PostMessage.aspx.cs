@@ -79,7 +79,7 @@ namespace TorleTia.WebModules.Forums.Web
 				Header.TopicID = 2;
 				this.ViewState["ReferrerUrl"] = Request.UrlReferrer.ToString();
 				TorleTia.WebModules.Forums.Business.Forum f = new TorleTia.WebModules.Forums.Business.Forum(forumID);
-				Topic t = new Topic(topicID);
+				Business.Topic t = new Business.Topic(topicID);
 				Reply r = new Reply(replyID);
 				
 				switch(Request.QueryString["Action"].ToString().ToLower())
@@ -123,7 +123,7 @@ namespace TorleTia.WebModules.Forums.Web
 		protected void SubmitMessage_Click(object sender, System.EventArgs e)
 		{
 			TorleTia.WebModules.Forums.Business.Forum f = new TorleTia.WebModules.Forums.Business.Forum(1);
-			Topic t = new Topic(topicID);
+			Business.Topic t = new Business.Topic(topicID);
 			Reply r = new Reply(replyID);
 			
 			switch(Request.QueryString["Action"].ToString().ToLower())

@@ -67,7 +67,7 @@ namespace TorleTia.WebModules.NewsManager.Web
 			}
 			int newsID=int.Parse(Request.Params["NewsID"].ToString());
 
-			News news=new News(newsID);
+			Business.News news=new Business.News(newsID);
 		
 			title=news.Title;
 			addedDate=string.Format("{0:yyyy/MM/dd H:mm:ss}",news.AddedDate);

@@ -47,7 +47,7 @@ namespace TorleTia.WebModules.ProductManager.Web
 		/// </summary>
 		protected void BindDataList()
 		{
-			Product product = new Product(prodID);
+			Business.Product product = new Business.Product(prodID);
 			prodCateID = product.ProdCateID;
 			Category category = new Category(prodCateID);
 			this.lbProdName = product.ProdName;
@@ -65,7 +65,7 @@ namespace TorleTia.WebModules.ProductManager.Web
 /// <param name="prodID"></param>
 		private void AddClickDown(int prodID)
 		{
-			Product product = new Product(prodID);
+			Business.Product product = new Business.Product(prodID);
 			product.AddClickDown(prodID);
 		}
 
