@@ -1,0 +1,1 @@
+<%@ Application Inherits="TorleTia.CompanySite.Web.Global" %>

@@ -1,0 +1,135 @@
+using System.Collections.Generic;
+using TorleTia.WebModules.Accounts.Business;
+using Xunit;
+
+namespace TorleTia.Tests
+{
+	/// <summary>
+	/// The public pages and the account pages, as a user runs them from the started site.
+	/// </summary>
+	public class SiteTests
+	{
+		private static Dictionary<string, string> LoginBox(string userName, string password)
+		{
+			return new Dictionary<string, string> { { "UserName", userName }, { "Password", password }, { "btn_login.x", "1" }, { "btn_login.y", "1" } };
+		}
+
+		[Fact]
+		public void HomePageHasHeaderLoginBoxAndFooter()
+		{
+			string html = new Browser().Get("/Index.aspx");
+			Assert.Contains("ShowNews.aspx\">新闻</a>", html);
+			Assert.Contains("name=\"btn_login\"", html);
+			Assert.Contains("Website Design", html);
+			Assert.DoesNotContain("产品管理", html);
+		}
+
+		[Fact]
+		public void LoginBoxSignsInOnEveryPublicPage()
+		{
+			string name = Db.NewUser();
+			foreach (string page in new[] { "/Index.aspx", "/AboutUs.aspx", "/ContactUs.aspx", "/Link.aspx", "/Sitemap.aspx" })
+			{
+				Browser browser = new Browser();
+				browser.Get(page);
+				Assert.Contains("用户名或密码错误", browser.Post(LoginBox(name, "wrong")));
+				browser.Post(LoginBox(name, "secret"));
+				Assert.EndsWith("/Index.aspx", browser.Url);
+				browser.Get(page);
+				browser.Post(new Dictionary<string, string> { { "btn_register.x", "1" }, { "btn_register.y", "1" } });
+				Assert.EndsWith("/Users/Register.aspx", browser.Url);
+			}
+		}
+
+		[Fact]
+		public void InformationPagesOpen()
+		{
+			Browser browser = new Browser();
+			Assert.Contains("关于我们</h1>", browser.Get("/AboutUs.aspx"));
+			Assert.Contains("Users/Register.aspx", browser.Get("/Sitemap.aspx"));
+			Assert.Contains("网址：" + Browser.Root + "/", browser.Get("/ContactUs.aspx"));
+			Assert.Contains("<p>" + Browser.Root + "/</p>", browser.Get("/Link.aspx"));
+			Assert.Contains("产品展示", browser.Get("/News/ShowProduct.aspx"));
+		}
+
+		[Fact]
+		public void RegisterSignsTheNewUserInOrShowsATakenName()
+		{
+			string name = Db.NewUser();
+			Browser browser = new Browser();
+			browser.Get("/Users/Register.aspx");
+			// The validators run in the browser: required fields, the e-mail format, matching passwords.
+			Assert.Contains("FirstRequired.evaluationfunction = \"RequiredFieldValidatorEvaluateIsValid\"", browser.Html);
+			Assert.Contains("EmailAddressRegExp.controltovalidate = \"EmailAddress\"", browser.Html);
+			Assert.Contains("AddPasswordsAValidator.controltocompare = \"Password\"", browser.Html);
+			Dictionary<string, string> form = new Dictionary<string, string> {
+				{ "UserName", name }, { "Password", "pw" }, { "NewPasswordConfirm", "pw" }, { "EmailAddress", "new" + name + "@example.com" }, { "Submit", "注册" } };
+			Assert.Contains("该用户名或邮箱已经存在", browser.Post(form));
+
+			form["UserName"] = "new" + name;
+			browser.Post(form);
+			Assert.EndsWith("/Users/RegistOK.aspx", browser.Url);
+			Assert.NotNull(SitePrincipal.ValidateLogin("new" + name, "pw"));
+			browser.Post(new Dictionary<string, string> { { "ReSubmit", "填写会员资料" } });
+			Assert.Contains("/Forums/MyProfile.aspx", browser.Url);
+		}
+
+		[Fact]
+		public void LoginPageShowsItsMessagesAndReturnsToTheReferrer()
+		{
+			Browser browser = new Browser();
+			Assert.Contains("你已经是注册过了的会员，请登录。", browser.Get("/Users/Login.aspx?ShowError=1"));
+			Assert.Contains("你无足够的权限进入该页，请登录。", browser.Get("/Users/Login.aspx?ShowError=2"));
+			Assert.Contains("登录失败，请先注册或重新登录。", browser.Get("/Users/Login.aspx?ShowError=3"));
+			Assert.Contains("需要“登录”后才能继续", browser.Get("/Users/Login.aspx"));
+
+			string name = Db.NewUser();
+			Assert.Contains(name + "登录失败", browser.SignIn(name, "wrong"));
+			browser.Get("/AboutUs.aspx");
+			browser.Get("/Users/Login.aspx");
+			browser.Post(new Dictionary<string, string> { { "UserName", name }, { "Password", "secret" }, { "Submit", "登录" } });
+			Assert.EndsWith("/AboutUs.aspx", browser.Url);
+		}
+
+		[Fact]
+		public void FooterLinksTheProductAdminOnlyForAProductManager()
+		{
+			Browser manager = new Browser();
+			manager.SignIn(Db.NewUser(SiteRoles.ProductManager), "secret");
+			Assert.Contains("产品管理", manager.Get("/Index.aspx"));
+
+			Browser user = new Browser();
+			user.SignIn(Db.NewUser(), "secret");
+			Assert.DoesNotContain("产品管理", user.Get("/Index.aspx"));
+		}
+
+		[Fact]
+		public void UserAdministration()
+		{
+			Browser refused = new Browser();
+			refused.SignIn(Db.NewUser(), "secret");
+			refused.Get("/Admin/Users/Users.aspx");
+			Assert.EndsWith("/error.htm", refused.Url);
+			Browser visitor = new Browser();
+			visitor.Get("/Admin/Users/Users.aspx");
+			Assert.EndsWith("/error.htm", visitor.Url);
+
+			string someone = Db.NewUser();
+			Browser admin = new Browser();
+			admin.SignIn(Db.NewUser(100), "secret");
+			admin.Get("/Admin/Users/Users.aspx");
+			Assert.Contains("新闻类别", admin.Html);
+			admin.Post(new Dictionary<string, string> { { "TbUsers", someone }, { "BtnSearch", "查找" } });
+			Assert.Contains(someone + "@example.com", admin.Html);
+			admin.Post(new Dictionary<string, string> { { "TbUsers", someone + "@example.com" }, { "BtnSearch", "查找" } });
+			Assert.Contains(someone + "@example.com", admin.Html);
+			admin.Post(new Dictionary<string, string> { { "TbUsers", "nobody" + someone }, { "BtnSearch", "查找" } });
+			Assert.DoesNotContain(someone + "@example.com", admin.Html);
+
+			admin.Post(new Dictionary<string, string> { { "TbUsers", someone }, { "BtnSearch", "查找" } });
+			admin.Click("编辑");
+			admin.Click("保存", new Dictionary<string, string> { { admin.Field("EditUserName"), "x" + someone }, { admin.Field("EditPassword"), "changed" } });
+			Assert.NotNull(SitePrincipal.ValidateLogin("x" + someone, "changed"));
+		}
+	}
+}
