@@ -9,7 +9,7 @@ FCGI=$((PORT + 1000))
 DB=${DB:-torletia}
 root=$PWD/001_TorleTia/src/CompanySite/Web
 run=/tmp/torletia-$PORT
-pgrep -x mariadbd > /dev/null || service mariadb start > /dev/null
+pgrep -x mariadbd > /dev/null || service mariadb start > /dev/null 2>&1
 mysql -e "CREATE USER IF NOT EXISTS 'torletia'@'localhost' IDENTIFIED BY 'torletia';
 	GRANT ALL ON \`$DB\`.* TO 'torletia'@'localhost'"
 if ! mysql -e "USE \`$DB\`" 2> /dev/null; then
@@ -49,7 +49,7 @@ http {
 }
 NGINX
 MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:$FCGI \
-	> "$run/fastcgi.log" 2>&1 &
+	< /dev/null > "$run/fastcgi.log" 2>&1 &
 echo $! > "$run/fastcgi.pid"
-nginx -c "$run/nginx.conf" -p "$run"
+nginx -c "$run/nginx.conf" -p "$run" < /dev/null 2>> "$run/nginx-error.log"
 echo "The site is at http://127.0.0.1:$PORT/"
