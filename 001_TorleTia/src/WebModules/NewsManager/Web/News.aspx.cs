@@ -185,6 +185,7 @@ namespace TorleTia.WebModules.NewsManager.Web
 					if(aFile.ContentType.ToString().ToLower().IndexOf("image")<0 || !IsImageFile(UploadedFile.PostedFile))
 					{
 						AddNewError.Text = "无效的图形格式";
+						AddNewError.Visible = true;
 						return ;
 					}
 					
