@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
 using System.Threading;
 
@@ -62,12 +63,22 @@ namespace TorleTia.Tests
 				}
 				if (fileField != null)
 				{
-					content.Add(new ByteArrayContent(file), fileField, fileName);
+					content.Add(FilePart(fileName, file), fileField, fileName);
 				}
 				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url);
 				request.Content = content;
 				return request;
 			});
+		}
+
+		/// <summary>
+		/// A file as a browser sends it, typed by its extension (the pages read its ContentType).
+		/// </summary>
+		private static HttpContent FilePart(string fileName, byte[] file)
+		{
+			ByteArrayContent part = new ByteArrayContent(file);
+			part.Headers.ContentType = new MediaTypeHeaderValue(System.Web.MimeMapping.GetMimeMapping(fileName));
+			return part;
 		}
 
 		/// <summary>
