@@ -259,6 +259,7 @@ namespace TorleTia.Tests
 			Assert.Single(category.GetNewsTopline(8).Tables[0].Rows);
 
 			// The details keep the whole body; an update and a delete each report their one row.
+			Assert.Equal(approved.ID, new News().LoadFromID(approved.ID));
 			News loaded = new News(approved);
 			Assert.Equal(longBody, loaded.Body);
 			Assert.True(loaded.Approved);
