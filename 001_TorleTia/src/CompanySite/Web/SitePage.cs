@@ -27,7 +27,7 @@ namespace TorleTia.CompanySite.Web
 
 		protected void SitePage_Error(object sender, EventArgs e)
 		{
-			HttpContext.Current.Response.Redirect("err.htm");
+			HttpContext.Current.Response.Redirect("/err.htm");
 		}
 
 		private void SitePage_Load(object sender, EventArgs e)
