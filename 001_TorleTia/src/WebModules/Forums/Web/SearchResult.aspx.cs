@@ -24,7 +24,7 @@ namespace TorleTia.WebModules.Forums.Web
 		protected System.Web.UI.WebControls.HyperLink NewTopic1;
 		protected System.Web.UI.WebControls.HyperLink NewTopic2;
 		int forumID;
-		string searchKey;
+		string searchText;
 		protected System.Web.UI.WebControls.HyperLink LinkToCategories;
 		protected System.Web.UI.WebControls.Label ForumName;
 		protected System.Web.UI.WebControls.TextBox SearchKey;
@@ -39,7 +39,7 @@ namespace TorleTia.WebModules.Forums.Web
 
 			canModerateForums = (Context.User.Identity.IsAuthenticated && ((SitePrincipal)Context.User).HasPermission(SiteRoles.ForumManager));
 
-			searchKey = Request.Params["SearchKey"];
+			searchText = Request.QueryString["SearchKey"];
 			if(Request.Params["ForumID"] !=null)
 			{
 				forumID = int.Parse(Request.Params["ForumID"]);
@@ -76,7 +76,7 @@ namespace TorleTia.WebModules.Forums.Web
 			int CurrPage = (PageNumber.Text == "0") ? 1 : int.Parse(PageNumber.Text);
 			TorleTia.WebModules.Forums.Business.Forum f = new TorleTia.WebModules.Forums.Business.Forum();
 			
-			DataSet theResults = f.SearchTopics(forumID, searchKey, CurrPage, out totalRecords);
+			DataSet theResults = f.SearchTopics(forumID, searchText, CurrPage, out totalRecords);
 			TopicsGrid.DataSource = theResults.Tables[0].DefaultView;
 			TopicsGrid.DataBind();
 
@@ -184,6 +184,7 @@ namespace TorleTia.WebModules.Forums.Web
 		/// </summary>
 		private void InitializeComponent()
 		{
+			this.btForumSearch.Click += new System.Web.UI.ImageClickEventHandler(this.btForumSearch_Click);
 			this.Load += new System.EventHandler(this.Page_Load);
 
 		}

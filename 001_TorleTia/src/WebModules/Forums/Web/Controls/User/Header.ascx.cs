@@ -45,7 +45,7 @@ namespace TorleTia.WebModules.Forums.Web.Controls.User
 				this.forumID = value;
 				this.topicID = -1;
 				this.LinkToForum.Text = "客户留言";
-                this.LinkToForum.NavigateUrl = "Forum.aspx?ForumID=1";
+                this.LinkToForum.NavigateUrl = "~/Forums/Forum.aspx?ForumID=1";
 			}
 		}
 
@@ -59,7 +59,7 @@ namespace TorleTia.WebModules.Forums.Web.Controls.User
 			{
 				this.topicID = value;
 				this.LinkToTopic.Text = "留言内容";
-				this.LinkToTopic.NavigateUrl = "Topic.aspx?TopicID=" + this.topicID.ToString();
+				this.LinkToTopic.NavigateUrl = "~/Forums/Topic.aspx?TopicID=" + this.topicID.ToString();
 			}
 		}
 
