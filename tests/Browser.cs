@@ -65,6 +65,8 @@ namespace TorleTia.Tests
 					content.Add(new ByteArrayContent(file), fileField, fileName);
 				}
 				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url);
+				// Sent from the page it posts back, as a browser does.
+				request.Headers.Referrer = new Uri(url);
 				request.Content = content;
 				return request;
 			});
