@@ -168,6 +168,7 @@ namespace TorleTia.Tests
 			newcomer.Get("/Forums/Forum.aspx");
 			newcomer.Get("/Forums/PostMessage.aspx?Action=NewTopic&ForumID=1");
 			Assert.EndsWith("/Forums/MyProfile.aspx", newcomer.Url);
+			Assert.Contains("id=\"ProfileTitle\">会员资料<", newcomer.Html);
 
 			string name = Db.NewUser();
 			NewMember(name, "m" + tag);
