@@ -123,7 +123,7 @@ namespace TorleTia.WebModules.ProductManager.Web {
 			if (Page.IsValid) {
 				int prodID=(int)ProdGrid.DataKeys[e.Item.ItemIndex];
 				TorleTia.WebModules.ProductManager.Business.Product product =new TorleTia.WebModules.ProductManager.Business.Product(prodID);
-				int prodCateID=((DropDownList)e.Item.FindControl("EditProdCate")).SelectedIndex +1; 
+				int prodCateID=int.Parse(((DropDownList)e.Item.FindControl("EditProdCate")).SelectedValue); 
 				string prodName = (((TextBox)e.Item.FindControl("EditProdName")).Text);
 				string prodDesc = (((TextBox)e.Item.FindControl("EditProdDesc")).Text) ;
 
@@ -132,7 +132,7 @@ namespace TorleTia.WebModules.ProductManager.Web {
 				string fileName =  product.PictUrl;	
 				if(ctlFile.PostedFile !=null && (ctlFile.PostedFile.FileName).Length >0)
 				{	
-					HttpPostedFile file = uploadFiles[1];
+					HttpPostedFile file = ctlFile.PostedFile;
 					if (file.ContentType.ToString().ToLower().IndexOf("image") < 0 || !IsImageFileName(ctlFile.PostedFile.FileName)) {
 						AddNewError.Text = "无效的图形格式";
 						return;
@@ -301,6 +301,7 @@ namespace TorleTia.WebModules.ProductManager.Web {
 			this.Load += new System.EventHandler(this.Page_Load);
 			this.ProdGrid.PageIndexChanged += new System.Web.UI.WebControls.DataGridPageChangedEventHandler(this.ProdGrid_PageChanged);
 			this.ProdGrid.ItemDataBound += new System.Web.UI.WebControls.DataGridItemEventHandler(this.ProdGrid_ItemDataBound);
+			this.BtnSearch.Click += new System.EventHandler(this.BtnSearch_Click);
 
 		}
 		#endregion

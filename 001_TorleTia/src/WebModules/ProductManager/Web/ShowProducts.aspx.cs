@@ -74,7 +74,7 @@ namespace TorleTia.WebModules.ProductManager.Web {
 				else
 				{
 					prodCateID=int.Parse(Request.QueryString["prodCateID"]);
-					DdlCategory.SelectedIndex = prodCateID;
+					DdlCategory.SelectedIndex = DdlCategory.Items.IndexOf(DdlCategory.Items.FindByValue(prodCateID.ToString()));
 				}
 
 				BindGrid(1);
@@ -160,6 +160,7 @@ namespace TorleTia.WebModules.ProductManager.Web {
 		{    
 			this.btn_login.Click += new System.Web.UI.ImageClickEventHandler(this.btn_login_Click);
 			this.btn_register.Click += new System.Web.UI.ImageClickEventHandler(this.btn_register_Click);
+			this.BtnSearch.Click += new System.Web.UI.ImageClickEventHandler(this.BtnSearch_Click);
 			this.Load += new System.EventHandler(this.Page_Load);
 
 		}
