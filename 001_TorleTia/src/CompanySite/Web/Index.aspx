@@ -1,6 +1,7 @@
 <%@ Page Language="c#" AutoEventWireup="false" Inherits="TorleTia.CompanySite.Web.Index" %>
 <%@ Register TagPrefix="uc" TagName="SiteHeader" Src="~/Controls/User/SiteHeader.ascx" %>
 <%@ Register TagPrefix="uc" TagName="SiteFooter" Src="~/Controls/User/SiteFooter.ascx" %>
+<%@ Register TagPrefix="uc" TagName="ProdHeadline" Src="~/Controls/Products/ProdHeadline.ascx" %>
 <html>
 <head><meta charset="utf-8"><title>首页</title></head>
 <body>
@@ -15,6 +16,7 @@
 </div>
 <h1>首页</h1>
 <p>欢迎访问本公司网站。</p>
+<uc:ProdHeadline runat="server" />
 <uc:SiteFooter runat="server" />
 </form>
 </body>
