@@ -62,12 +62,22 @@ namespace TorleTia.Tests
 				}
 				if (fileField != null)
 				{
-					content.Add(new ByteArrayContent(file), fileField, fileName);
+					content.Add(FileContent(fileName, file), fileField, fileName);
 				}
 				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url);
 				request.Content = content;
 				return request;
 			});
+		}
+
+		/// <summary>
+		/// A file as a browser posts it: with the content type that its name gives.
+		/// </summary>
+		private static HttpContent FileContent(string fileName, byte[] file)
+		{
+			ByteArrayContent content = new ByteArrayContent(file);
+			content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(System.Web.MimeMapping.GetMimeMapping(fileName));
+			return content;
 		}
 
 		/// <summary>

@@ -1,0 +1,339 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using TorleTia.WebModules.ProductManager.Business;
+using Xunit;
+
+namespace TorleTia.Tests
+{
+	/// <summary>
+	/// The product pages as a user runs them from the started site, and the rules of the product
+	/// business and data classes that they rest on.
+	/// </summary>
+	public class ProductsTests
+	{
+		private static string Token()
+		{
+			return "p" + Guid.NewGuid().ToString("N").Substring(0, 10);
+		}
+
+		private static Browser Admin()
+		{
+			Browser browser = new Browser();
+			browser.SignIn(Db.NewUser(), "secret");
+			return browser;
+		}
+
+		/// <summary>
+		/// The postback target of the grid command whose text is given, in the table row that holds rowText.
+		/// </summary>
+		private static string Target(Browser browser, string rowText, string linkText)
+		{
+			Match row = Regex.Match(browser.Html, @"<tr\b(?:(?!</tr>).)*" + Regex.Escape(rowText) + @"(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
+			Assert.True(row.Success, "no row " + rowText);
+			Match link = Regex.Match(row.Value, @"href=""javascript:(?:__doPostBack|WebForm_DoPostback)\((?:&#39;|'|&quot;)([^&'""]+)[^>]*>" + Regex.Escape(linkText) + "</a>");
+			Assert.True(link.Success, "no link " + linkText + " in row " + rowText);
+			return link.Groups[1].Value;
+		}
+
+		private static string ClickInRow(Browser browser, string rowText, string linkText, Dictionary<string, string> fields = null)
+		{
+			return browser.Post(fields, Target(browser, rowText, linkText));
+		}
+
+		private static int NewCategory(string name)
+		{
+			return new Category().Create(name);
+		}
+
+		private static byte[] Png()
+		{
+			using (Bitmap bitmap = new Bitmap(2, 2))
+			using (MemoryStream stream = new MemoryStream())
+			{
+				bitmap.SetPixel(0, 0, Color.Red);
+				bitmap.Save(stream, ImageFormat.Png);
+				return stream.ToArray();
+			}
+		}
+
+		private static Dictionary<string, string> LoginBox(string userName, string password)
+		{
+			return new Dictionary<string, string> { { "UserName", userName }, { "Password", password }, { "btn_login.x", "1" }, { "btn_login.y", "1" } };
+		}
+
+		[Fact]
+		public void CategoryAdministration()
+		{
+			Browser visitor = new Browser();
+			visitor.Get("/Admin/Products/Cate.aspx");
+			Assert.EndsWith("/error.htm", visitor.Url);
+
+			Browser admin = Admin();
+			admin.Get("/Admin/Products/Cate.aspx");
+			Assert.Contains("/Admin/Products/Product.aspx", admin.Html);
+			admin.Post(new Dictionary<string, string> { { "Create", "新增类别" } });
+			// An empty name is refused by its validator.
+			admin.Post(new Dictionary<string, string> { { "NewCatName", "" } }, "AddNew");
+			Assert.Contains("请输入类别名称", admin.Html);
+			Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM Shop_Categories WHERE ProdCateName = ''"));
+
+			string b = "b" + Token(), a = "a" + Token();
+			admin.Post(new Dictionary<string, string> { { "NewCatName", b } }, "AddNew");
+			admin.Post(new Dictionary<string, string> { { "Create", "新增类别" } });
+			admin.Post(new Dictionary<string, string> { { "NewCatName", a } }, "AddNew");
+			Assert.Contains(b, admin.Html);
+			Assert.True(admin.Html.IndexOf(b) < admin.Html.IndexOf(a));
+			admin.Click("类别名称");
+			Assert.True(admin.Html.IndexOf(a) < admin.Html.IndexOf(b));
+
+			int id = Convert.ToInt32(Db.Scalar("SELECT ProdCateID FROM Shop_Categories WHERE ProdCateName = @p0", a));
+			ClickInRow(admin, a, "编辑");
+			ClickInRow(admin, a, "保存", new Dictionary<string, string> { { admin.Field("EditCatName"), "x" + a } });
+			Assert.Equal("x" + a, new Category(id).ProdCateName);
+			Assert.Contains("x" + a, admin.Html);
+
+			ClickInRow(admin, "x" + a, "删除");
+			Assert.DoesNotContain("x" + a, admin.Html);
+			Assert.Equal(-1, new Category(id).ID);
+		}
+
+		[Fact]
+		public void ProductAdministration()
+		{
+			string token = Token();
+			int cate = NewCategory("c" + token);
+			new Category(NewCategory("gone")).Delete();
+			int other = NewCategory("o" + token);
+			Browser admin = Admin();
+			admin.Get("/Admin/Products/Product.aspx");
+			admin.Post(new Dictionary<string, string> { { "CatDropDown", cate.ToString() } }, "CatDropDown");
+			Assert.EndsWith("/Admin/Products/Product.aspx?ProdCateID=" + cate, admin.Url);
+
+			admin.Post(new Dictionary<string, string> { { "Create", "新增产品" } });
+			admin.Post(new Dictionary<string, string> { { "NewProdName", "n" + token }, { "NewProdDesc", "desc" }, { "AddNew", "添加" } });
+			int id = Convert.ToInt32(Db.Scalar("SELECT ProdID FROM Shop_Products WHERE ProdName = @p0", "n" + token));
+			Product product = new Product(id);
+			Assert.Equal(cate, product.ProdCateID);
+			Assert.Equal("0", product.PictUrl);
+			Assert.Contains("n" + token, admin.Html);
+
+			// The search box lists the products whose name or description holds the text.
+			admin.Get("/Admin/Products/Product.aspx");
+			Assert.DoesNotContain("n" + token, admin.Html);
+			admin.Post(new Dictionary<string, string> { { "ProdSearchStr", token }, { "BtnSearch", "查找" } });
+			Assert.Contains("n" + token, admin.Html);
+
+			// Edit: the category picked in the row is stored (a deleted category leaves a gap in the ids).
+			ClickInRow(admin, "n" + token, "编辑");
+			ClickInRow(admin, "n" + token, "保存", new Dictionary<string, string> {
+				{ admin.Field("EditProdName"), "e" + token }, { admin.Field("EditProdDesc"), "new desc" }, { admin.Field("EditProdCate"), other.ToString() } });
+			product = new Product(id);
+			Assert.Equal(new object[] { other, "e" + token, "new desc", "0" }, new object[] { product.ProdCateID, product.ProdName, product.ProdDesc, product.PictUrl });
+
+			ClickInRow(admin, "e" + token, "删除");
+			Assert.DoesNotContain("e" + token, admin.Html);
+			Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM Shop_Products WHERE ProdID = @p0", id));
+
+			// Paging (10 a page) and sorting.
+			for (int i = 0; i < 11; i++)
+			{
+				new Product().Create(cate, "s" + (char)('a' + i) + token, "", "0");
+			}
+			admin.Get("/Admin/Products/Product.aspx?ProdCateID=" + cate);
+			Assert.Equal(10, Regex.Matches(admin.Html, "s[a-k]" + token).Count);
+			Assert.DoesNotContain("sa" + token, admin.Html);
+			admin.Click("2");
+			Assert.Contains("sa" + token, admin.Html);
+			Assert.Single(Regex.Matches(admin.Html, "s[a-k]" + token));
+			// Sorted by name, the second page holds the last name, not the oldest product.
+			admin.Click("产品名称");
+			Assert.Contains("sk" + token, admin.Html);
+			Assert.DoesNotContain("sa" + token, admin.Html);
+		}
+
+		[Fact]
+		public void PictureCheck()
+		{
+			string token = Token();
+			int cate = NewCategory("c" + token);
+			Browser admin = Admin();
+			admin.Get("/Admin/Products/Product.aspx?ProdCateID=" + cate);
+			admin.Post(new Dictionary<string, string> { { "Create", "新增产品" } });
+			admin.Post(new Dictionary<string, string> { { "NewProdName", "t" + token }, { "AddNew", "添加" } },
+				null, "UploadedFile1", "note.txt", Encoding.UTF8.GetBytes("not a picture"));
+			Assert.Contains("无效的图形格式", admin.Html);
+			Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM Shop_Products WHERE ProdName = @p0", "t" + token));
+
+			admin.Post(new Dictionary<string, string> { { "NewProdName", "n" + token }, { "AddNew", "添加" } },
+				null, "UploadedFile1", "pic.png", Png());
+			Assert.DoesNotContain("无效的图形格式", admin.Html);
+			string pict = (string)Db.Scalar("SELECT PictUrl FROM Shop_Products WHERE ProdName = @p0", "n" + token);
+			Assert.EndsWith("pic.png", pict);
+			Assert.StartsWith("\u0089PNG", new Browser().Get("/ProdPic/" + pict).Replace('\uFFFD', '\u0089'));
+
+			// A new picture in the grid's edit row replaces it; a text file there is refused.
+			ClickInRow(admin, "n" + token, "编辑");
+			admin.Post(null, Target(admin, "n" + token, "保存"), admin.Field("UploadedFile3"), "note.txt", Encoding.UTF8.GetBytes("text"));
+			Assert.Contains("无效的图形格式", admin.Html);
+			Assert.Equal(pict, (string)Db.Scalar("SELECT PictUrl FROM Shop_Products WHERE ProdName = @p0", "n" + token));
+			admin.Post(null, Target(admin, "n" + token, "保存"), admin.Field("UploadedFile3"), "edit.png", Png());
+			Assert.EndsWith("edit.png", (string)Db.Scalar("SELECT PictUrl FROM Shop_Products WHERE ProdName = @p0", "n" + token));
+		}
+
+		[Fact]
+		public void ShowProductSearchesAndPages()
+		{
+			string token = Token();
+			int cate = NewCategory("c" + token), other = NewCategory("o" + token);
+			for (int i = 0; i < 12; i++)
+			{
+				new Product().Create(cate, "s" + (char)('a' + i) + token, "", "0");
+			}
+			new Product().Create(other, "other", "desc " + token, "0");
+			Browser browser = new Browser();
+			browser.Get("/ShowProduct.aspx");
+			browser.Post(new Dictionary<string, string> { { "TbSearch", token }, { "DdlCategory", cate.ToString() }, { "BtnSearch.x", "1" }, { "BtnSearch.y", "1" } });
+			Assert.Contains("<span id=\"lblTotalCount1\">12</span>", browser.Html);
+			Assert.Contains("<span id=\"TotalPages\">2</span>", browser.Html);
+			Assert.Equal(10, Regex.Matches(browser.Html, "ViewProduct.aspx\\?ProdID=\\d+\">s[a-l]" + token).Count);
+			Assert.Contains("sl" + token, browser.Html);
+			browser.Click("下一页");
+			Assert.Contains("<span id=\"PageNumber1\">2</span>", browser.Html);
+			Assert.Equal(2, Regex.Matches(browser.Html, "s[a-l]" + token).Count);
+			Assert.Contains("sa" + token, browser.Html);
+			browser.Click("首页");
+			Assert.Contains("<span id=\"PageNumber\">1</span>", browser.Html);
+			Assert.Contains("sl" + token, browser.Html);
+
+			// The search and category of a link, and the description searched too.
+			browser.Get("/ShowProduct.aspx?prodCateID=" + other + "&searchVar=" + token);
+			Assert.Contains("<option selected=\"selected\" value=\"" + other + "\">", browser.Html);
+			Assert.Contains(">other</a>", browser.Html);
+			Assert.Contains("<span id=\"lblTotalCount\">1</span>", browser.Html);
+
+			string name = Db.NewUser();
+			Assert.Contains("用户名或密码错误", browser.Post(LoginBox(name, "wrong")));
+			browser.Post(LoginBox(name, "secret"));
+			Assert.EndsWith("/Index.aspx", browser.Url);
+		}
+
+		[Fact]
+		public void ViewProductShowsTheProductAndCountsEachView()
+		{
+			string token = Token();
+			int cate = NewCategory("c" + token);
+			int id = new Product().Create(cate, "n" + token, "d" + token, "pic.png");
+			Browser browser = new Browser();
+			browser.Get("/ViewProduct.aspx?ProdID=" + id);
+			Assert.Contains("<td>n" + token + "</td>", browser.Html);
+			Assert.Contains("<td>c" + token + "</td>", browser.Html);
+			Assert.Contains("d" + token + "</textarea>", browser.Html);
+			Assert.Contains("<td>1</td>", browser.Html);
+			Assert.Contains("src=\"/ProdPic/pic.png\"", browser.Html);
+			browser.Get("/ViewProduct.aspx?ProdID=" + id);
+			Assert.Contains("<td>2</td>", browser.Html);
+			Assert.Equal(2, new Product(id).Click);
+			Assert.DoesNotContain("/ProdPic/0", browser.Get("/ViewProduct.aspx?ProdID=" + new Product().Create(cate, "x", "", "0")));
+
+			browser.Get("/ViewProduct.aspx");
+			Assert.EndsWith("/ShowProduct.aspx", browser.Url);
+			browser.Get("/ViewProduct.aspx?ProdID=" + id);
+			string name = Db.NewUser();
+			Assert.Contains("用户名或密码错误", browser.Post(LoginBox(name, "wrong")));
+			browser.Post(LoginBox(name, "secret"));
+			Assert.EndsWith("/Index.aspx", browser.Url);
+		}
+
+		[Fact]
+		public void HomePageHeadlinesTheNewestProductsOfEveryCategory()
+		{
+			string token = Token();
+			int first = NewCategory("c" + token), second = NewCategory("d" + token);
+			List<int> ids = new List<int>();
+			for (int i = 0; i < 9; i++)
+			{
+				ids.Add(new Product().Create(i % 2 == 0 ? first : second, "h" + i + token, "", "0"));
+			}
+			string html = new Browser().Get("/Index.aspx");
+			Assert.Equal(8, Regex.Matches(html, "<a href='ViewProduct.aspx\\?ProdID=\\d+'>h[1-8]" + token + "</a>").Count);
+			Assert.DoesNotContain("h0" + token, html);
+			Assert.Contains("ViewProduct.aspx?ProdID=" + ids[8] + "'>h8" + token, html);
+		}
+
+		[Fact]
+		public void ListsTakeCategoryZeroForEveryCategory()
+		{
+			string token = Token();
+			int first = NewCategory("c" + token), second = NewCategory("d" + token);
+			int a = new Product().Create(first, "a" + token, "", "0");
+			int b = new Product().Create(second, "b" + token, "", "0");
+			Product product = new Product();
+			Assert.Equal(new[] { a }, Ids(product.GetProduct(first, 0)));
+			Assert.Equal(new[] { b, a }, Ids(product.GetProduct(0, 2)));
+			Assert.Equal(new[] { b }, Ids(product.GetProdTopline(0, 1)));
+			Assert.Equal(new[] { b }, Ids(new Category(second).GetProductTopline(0)));
+			Assert.Equal(Convert.ToInt32(Db.Scalar("SELECT COUNT(*) FROM Shop_Products")), product.GetProdCount());
+			Assert.Contains(a, Ids(product.GetProduct(0, 0)));
+
+			// The copy constructors reload the stored values; GetDetailsRow returns the stored row.
+			Product copy = new Product(new Product(a));
+			Assert.Equal(new object[] { a, first, "a" + token }, new object[] { copy.ID, copy.ProdCateID, copy.ProdName });
+			Assert.Equal("d" + token, new Category(new Category(second)).ProdCateName);
+			Assert.Equal("b" + token, new TorleTia.WebModules.ProductManager.Data.Product().GetDetailsRow(b)["ProdName"]);
+			Assert.Equal("c" + token, new TorleTia.WebModules.ProductManager.Data.Categories().GetDetailsRow(first)["ProdCateName"]);
+			Assert.Equal(-1, new Category(first + second + 1000).ID);
+		}
+
+		[Fact]
+		public void SearchPagesTenAndCountsEveryMatch()
+		{
+			string token = Token();
+			int first = NewCategory("c" + token), second = NewCategory("d" + token);
+			for (int i = 0; i < 11; i++)
+			{
+				new Product().Create(first, "n" + i, "about " + token, "0");
+			}
+			new Product().Create(second, token + " in name", "", "0");
+			int total;
+			Product product = new Product();
+			Assert.Equal(10, product.SearchProduct(token, first, 1, out total).Tables[0].Rows.Count);
+			Assert.Equal(11, total);
+			Assert.Equal(1, product.SearchProduct(token, first, 2, out total).Tables[0].Rows.Count);
+			Assert.Equal(11, total);
+			Assert.Empty(product.SearchProduct(token, first, 3, out total).Tables[0].Rows);
+			Assert.Equal(2, product.SearchProduct(token, 0, 2, out total).Tables[0].Rows.Count);
+			Assert.Equal(12, total);
+			product.SearchProduct("nothing" + token, 0, 1, out total);
+			Assert.Equal(0, total);
+			Assert.Equal(12, product.AdmProdSearch(" " + token + " ").Tables[0].Rows.Count);
+		}
+
+		[Fact]
+		public void ClickCountGrowsByOne()
+		{
+			int id = new Product().Create(1, "click" + Token(), "", "0");
+			Product product = new Product(id);
+			Assert.Equal(0, product.Click);
+			Assert.True(product.AddClickDown(id));
+			Assert.True(product.AddClickDown(id));
+			Assert.Equal(2, new Product(id).Click);
+			Assert.False(product.AddClickDown(id + 100000));
+		}
+
+		private static int[] Ids(DataSet data)
+		{
+			List<int> ids = new List<int>();
+			foreach (DataRow row in data.Tables[0].Rows)
+			{
+				ids.Add((int)row["ProdID"]);
+			}
+			return ids.ToArray();
+		}
+	}
+}
