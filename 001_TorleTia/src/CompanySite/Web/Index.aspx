@@ -2,6 +2,7 @@
 <%@ Register TagPrefix="uc" TagName="SiteHeader" Src="~/Controls/User/SiteHeader.ascx" %>
 <%@ Register TagPrefix="uc" TagName="SiteFooter" Src="~/Controls/User/SiteFooter.ascx" %>
 <%@ Register TagPrefix="uc" TagName="NewsHeadlines" Src="~/Controls/News/NewsHeadlines.ascx" %>
+<%@ Register TagPrefix="uc" TagName="ProdHeadline" Src="~/Controls/Products/ProdHeadline.ascx" %>
 <html>
 <head><meta charset="utf-8"><title>首页</title></head>
 <body>
@@ -17,6 +18,7 @@
 <h1>首页</h1>
 <p>欢迎访问本公司网站。</p>
 <uc:NewsHeadlines runat="server" />
+<uc:ProdHeadline runat="server" />
 <uc:SiteFooter runat="server" />
 </form>
 </body>
