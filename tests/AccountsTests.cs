@@ -9,7 +9,7 @@ namespace TorleTia.Tests
 		[Fact]
 		public void RegisterSignInAndPermissions()
 		{
-			string name = "acc" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			string name = Db.Unique("acc");
 			User user = new User();
 			user.UserName = name;
 			user.Password = "secret";

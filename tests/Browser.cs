@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -93,13 +96,51 @@ namespace TorleTia.Tests
 		}
 
 		/// <summary>
-		/// Clicks a link button or grid command whose text is given: posts back its __doPostBack target.
+		/// A new user with the given permissions, signed in.
 		/// </summary>
+		public static Browser SignedIn(params int[] permissions)
+		{
+			Browser browser = new Browser();
+			browser.SignIn(Db.NewUser(permissions), "secret");
+			return browser;
+		}
+
+		/// <summary>
+		/// A small picture, as a user uploads one.
+		/// </summary>
+		public static byte[] Png()
+		{
+			using (Bitmap bitmap = new Bitmap(2, 2))
+			using (MemoryStream stream = new MemoryStream())
+			{
+				bitmap.Save(stream, ImageFormat.Png);
+				return stream.ToArray();
+			}
+		}
+
+		/// <summary>
+		/// The postback target of the link button or grid command whose text is given, in the first
+		/// table row that also holds rowText (anywhere on the page without it).
+		/// </summary>
+		public string Target(string linkText, string rowText = null)
+		{
+			string link = @"href=""javascript:(?:__doPostBack|WebForm_DoPostback)\((?:&#39;|'|&quot;)([^&'""]+)[^>]*>" + Regex.Escape(linkText) + "</a>";
+			foreach (Match row in Regex.Matches(Html, rowText == null ? ".+" : @"<tr[^>]*>(?:(?!</tr>).)*</tr>", RegexOptions.Singleline))
+			{
+				Match m = Regex.Match(row.Value, link);
+				if (m.Success && (rowText == null || row.Value.Contains(rowText))) return m.Groups[1].Value;
+			}
+			throw new Exception("no link " + linkText + " in a row with " + rowText + " on " + Url);
+		}
+
 		public string Click(string linkText, IDictionary<string, string> fields = null)
 		{
-			Match m = Regex.Match(Html, @"href=""javascript:__doPostBack\((?:&#39;|')([^&']+)(?:&#39;|')[^""]*""[^>]*>" + Regex.Escape(linkText) + "</a>");
-			if (!m.Success) throw new Exception("no link " + linkText + " on " + Url);
-			return Post(fields, m.Groups[1].Value);
+			return Post(fields, Target(linkText));
+		}
+
+		public string ClickInRow(string rowText, string linkText, IDictionary<string, string> fields = null)
+		{
+			return Post(fields, Target(linkText, rowText));
 		}
 
 		/// <summary>

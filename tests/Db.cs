@@ -25,12 +25,28 @@ namespace TorleTia.Tests
 		}
 
 		/// <summary>
+		/// The value of a query, as an int.
+		/// </summary>
+		public static int Number(string sql, params object[] values)
+		{
+			return Convert.ToInt32(Scalar(sql, values));
+		}
+
+		/// <summary>
+		/// A name that no other test run has used.
+		/// </summary>
+		public static string Unique(string prefix)
+		{
+			return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+		}
+
+		/// <summary>
 		/// Registers a new user with the password "secret" and the given permissions; returns its name.
 		/// </summary>
 		public static string NewUser(params int[] permissions)
 		{
 			User user = new User();
-			user.UserName = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
+			user.UserName = Unique("u");
 			user.Password = "secret";
 			user.EmailAddress = user.UserName + "@example.com";
 			user.Create();

@@ -12,14 +12,9 @@ namespace TorleTia.Tests
 	[Collection("Forums")]
 	public class ForumsBusinessTests
 	{
-		private static string Tag()
-		{
-			return "b" + Guid.NewGuid().ToString("N").Substring(0, 8);
-		}
-
 		private static int UserID(string userName)
 		{
-			return Convert.ToInt32(Db.Scalar("SELECT UserID FROM Users WHERE UserName = @p0", userName));
+			return Db.Number("SELECT UserID FROM Users WHERE UserName = @p0", userName);
 		}
 
 		private static DataRow[] Rows(DataSet ds)
@@ -30,7 +25,7 @@ namespace TorleTia.Tests
 		[Fact]
 		public void CategoriesAndForumsAreCreatedChangedListedAndDeleted()
 		{
-			string tag = Tag();
+			string tag = Db.Unique("b");
 			Category category = new Category();
 			int id = category.Create("c" + tag, 5);
 			Assert.Equal("c" + tag, new Category(id).Name);
@@ -69,7 +64,7 @@ namespace TorleTia.Tests
 		[Fact]
 		public void TopicListsArePagedTwentyAndCounted()
 		{
-			string tag = Tag();
+			string tag = Db.Unique("b");
 			Category category = new Category();
 			category.Create("c" + tag, 9);
 			Forum forum = category.AddForum("f" + tag, "", 1);
@@ -90,7 +85,7 @@ namespace TorleTia.Tests
 			Assert.Single(Rows(forum.GetTopicsByField(category.ID, 2, out total)));
 			Assert.Equal(21, total);
 			forum.GetTopicsByField(0, 1, out total);
-			Assert.Equal(Convert.ToInt32(Db.Scalar("SELECT COUNT(*) FROM Forums_Topics")), total);
+			Assert.Equal(Db.Number("SELECT COUNT(*) FROM Forums_Topics"), total);
 			Assert.Single(Rows(forum.SearchTopics(forum.ID, "msg " + tag, 2, out total)));
 			Assert.Equal(21, total);
 			Assert.Empty(Rows(forum.SearchTopics(forum.ID, "none" + tag, 1, out total)));
@@ -121,7 +116,7 @@ namespace TorleTia.Tests
 		[Fact]
 		public void MembersRepliesAndNotFoundIds()
 		{
-			string tag = Tag();
+			string tag = Db.Unique("b");
 			string name = Db.NewUser();
 			string otherName = Db.NewUser();
 			Member member = new Member();
@@ -164,7 +159,7 @@ namespace TorleTia.Tests
 		[Fact]
 		public void PostsAcrossForums()
 		{
-			string tag = Tag();
+			string tag = Db.Unique("b");
 			string name = Db.NewUser();
 			int member = ForumsTests.NewMember(name, "m" + tag);
 			int topic = ForumsTests.NewTopic(1, "post " + tag, member);
@@ -183,9 +178,9 @@ namespace TorleTia.Tests
 
 			int total;
 			Assert.Equal(2, Rows(posts.GetForumPostsByField(0, 2, 1, out total)).Length);
-			Assert.Equal(Convert.ToInt32(Db.Scalar("SELECT COUNT(*) FROM Forums_Topics")), total);
+			Assert.Equal(Db.Number("SELECT COUNT(*) FROM Forums_Topics"), total);
 			Assert.True(Rows(posts.GetPostsStatus(0, out total)).Length >= 1);
-			Assert.Equal(Convert.ToInt32(Db.Scalar("SELECT (SELECT COUNT(*) FROM Forums_Topics) + (SELECT COUNT(*) FROM Forums_Replies)")), total);
+			Assert.Equal(Db.Number("SELECT (SELECT COUNT(*) FROM Forums_Topics) + (SELECT COUNT(*) FROM Forums_Replies)"), total);
 
 			Assert.Equal(member, Assert.Single(Rows(posts.GetUserByUserName(name)))["MemberID"]);
 			Assert.Equal(-1, Assert.Single(Rows(posts.GetUserByUserName(Db.NewUser())))["MemberID"]);

@@ -17,23 +17,18 @@ namespace TorleTia.Tests
 		/// </summary>
 		internal static int NewMember(string userName, string memberName, bool showEmail = true)
 		{
-			return Convert.ToInt32(Db.Scalar("INSERT INTO Forums_Members (UserID, MemberName, ShowEmail, Phone, Signature) "
-				+ "SELECT UserID, @p1, @p2, '123', CONCAT('sig of ', @p1) FROM Users WHERE UserName = @p0; SELECT LAST_INSERT_ID()", userName, memberName, showEmail));
+			return Db.Number("INSERT INTO Forums_Members (UserID, MemberName, ShowEmail, Phone, Signature) "
+				+ "SELECT UserID, @p1, @p2, '123', CONCAT('sig of ', @p1) FROM Users WHERE UserName = @p0; SELECT LAST_INSERT_ID()", userName, memberName, showEmail);
 		}
 
 		internal static int NewTopic(int forumID, string subject, int memberID, string message = "some text")
 		{
-			return Convert.ToInt32(Db.Scalar("INSERT INTO Forums_Topics (ForumID, Subject, Message, MemberID) VALUES (@p0, @p1, @p2, @p3); SELECT LAST_INSERT_ID()", forumID, subject, message, memberID));
+			return Db.Number("INSERT INTO Forums_Topics (ForumID, Subject, Message, MemberID) VALUES (@p0, @p1, @p2, @p3); SELECT LAST_INSERT_ID()", forumID, subject, message, memberID);
 		}
 
 		internal static int NewReply(int topicID, string message, int memberID)
 		{
-			return Convert.ToInt32(Db.Scalar("INSERT INTO Forums_Replies (TopicID, ForumID, Subject, Message, MemberID) SELECT TopicID, ForumID, CONCAT('Re:', Subject), @p1, @p2 FROM Forums_Topics WHERE TopicID = @p0; SELECT LAST_INSERT_ID()", topicID, message, memberID));
-		}
-
-		private static string Tag()
-		{
-			return "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			return Db.Number("INSERT INTO Forums_Replies (TopicID, ForumID, Subject, Message, MemberID) SELECT TopicID, ForumID, CONCAT('Re:', Subject), @p1, @p2 FROM Forums_Topics WHERE TopicID = @p0; SELECT LAST_INSERT_ID()", topicID, message, memberID);
 		}
 
 		private static string Label(string html, string id)
@@ -41,15 +36,10 @@ namespace TorleTia.Tests
 			return Regex.Match(html, "id=\"" + id + "\">([^<]*)<").Groups[1].Value;
 		}
 
-		private static long Count(string table, string where, object value)
-		{
-			return Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM " + table + " WHERE " + where, value));
-		}
-
 		[Fact]
 		public void ForumListsTopicsByPagesAndModeratorsDelete()
 		{
-			string tag = Tag();
+			string tag = Db.Unique("t");
 			int member = NewMember(Db.NewUser(), "m" + tag);
 			for (int i = 1; i <= 21; i++) NewTopic(1, tag + " no" + i + (i == 21 ? " [(|]" : ""), member);
 
@@ -79,8 +69,7 @@ namespace TorleTia.Tests
 			Assert.Contains("/Forums/SearchResult.aspx?ForumID=1&SearchKey=", visitor.Url);
 			Assert.Contains(tag + " no7</a>", visitor.Html);
 
-			Browser moderator = new Browser();
-			moderator.SignIn(Db.NewUser(SiteRoles.ForumManager), "secret");
+			Browser moderator = Browser.SignedIn(SiteRoles.ForumManager);
 			moderator.Get("/Forums/Forum.aspx");
 			Assert.Contains("Action=EditTopic&amp;TopicID=", moderator.Html);
 			// A visitor who posts the moderator's delete back is sent to the login page.
@@ -88,17 +77,17 @@ namespace TorleTia.Tests
 			visitor.Html = moderator.Html;
 			visitor.Click("删除");
 			Assert.Contains("/Users/Login.aspx?ShowError=2", visitor.Url);
-			Assert.Equal(21, Count("Forums_Topics", "Subject LIKE CONCAT(@p0, '%')", tag));
+			Assert.Equal(21, Db.Number("SELECT COUNT(*) FROM Forums_Topics WHERE Subject LIKE CONCAT(@p0, '%')", tag));
 
 			moderator.Click("删除");
-			Assert.Equal(20, Count("Forums_Topics", "Subject LIKE CONCAT(@p0, '%')", tag));
+			Assert.Equal(20, Db.Number("SELECT COUNT(*) FROM Forums_Topics WHERE Subject LIKE CONCAT(@p0, '%')", tag));
 			Assert.DoesNotContain(tag + " no21 ", moderator.Html);
 		}
 
 		[Fact]
 		public void SearchResultFindsSubjectsAndMessagesByPages()
 		{
-			string tag = Tag();
+			string tag = Db.Unique("t");
 			int member = NewMember(Db.NewUser(), "m" + tag);
 			for (int i = 1; i <= 21; i++) NewTopic(1, tag + " no" + i, member);
 			NewTopic(1, "other subject", member, "message holding x" + tag);
@@ -123,7 +112,7 @@ namespace TorleTia.Tests
 		[Fact]
 		public void TopicShowsItsRepliesCountsClicksAndModeratorsDelete()
 		{
-			string tag = Tag();
+			string tag = Db.Unique("t");
 			int member = NewMember(Db.NewUser(), "m" + tag);
 			int topic = NewTopic(1, "subject " + tag, member, "see http://example.com/" + tag + " <b>");
 			NewReply(topic, "first reply " + tag, member);
@@ -131,6 +120,9 @@ namespace TorleTia.Tests
 			string url = "/Forums/Topic.aspx?TopicID=" + topic;
 
 			Browser visitor = new Browser();
+			// A topic that does not exist fails, and the error lands on the site's error page.
+			visitor.Get("/Forums/Topic.aspx?TopicID=0");
+			Assert.EndsWith("/err.htm", visitor.Url);
 			string html = visitor.Get(url);
 			Assert.Contains("<title>subject " + tag + "</title>", html);
 			Assert.Contains("作者：m" + tag, html);
@@ -142,29 +134,27 @@ namespace TorleTia.Tests
 			Assert.Contains("PostMessage.aspx?Action=NewReply&amp;TopicID=" + topic, html);
 			Assert.DoesNotContain("删除", html);
 			visitor.Get(url);
-			Assert.Equal(1, Convert.ToInt32(Db.Scalar("SELECT Click FROM Forums_Topics WHERE TopicID = @p0", topic)));
+			Assert.Equal(1, Db.Number("SELECT Click FROM Forums_Topics WHERE TopicID = @p0", topic));
 
-			Browser moderator = new Browser();
-			moderator.SignIn(Db.NewUser(SiteRoles.ForumManager), "secret");
+			Browser moderator = Browser.SignedIn(SiteRoles.ForumManager);
 			moderator.Get(url);
-			Assert.Equal(2, Convert.ToInt32(Db.Scalar("SELECT Click FROM Forums_Topics WHERE TopicID = @p0", topic)));
+			Assert.Equal(2, Db.Number("SELECT Click FROM Forums_Topics WHERE TopicID = @p0", topic));
 			Assert.Contains("PostMessage.aspx?Action=EditTopic&amp;TopicID=" + topic, moderator.Html);
 			Assert.Contains("PostMessage.aspx?Action=EditReply&amp;ReplyID=", moderator.Html);
 			moderator.Click("删除回复");
-			Assert.Equal(1, Count("Forums_Replies", "TopicID = @p0", topic));
+			Assert.Equal(1, Db.Number("SELECT COUNT(*) FROM Forums_Replies WHERE TopicID = @p0", topic));
 			Assert.DoesNotContain("first reply " + tag, moderator.Html);
 			Assert.Contains("second reply " + tag, moderator.Html);
 			moderator.Click("删除话题");
 			Assert.EndsWith("/Forums/Forum.aspx?ForumID=1", moderator.Url);
-			Assert.Equal(0, Count("Forums_Topics", "TopicID = @p0", topic));
+			Assert.Equal(0, Db.Number("SELECT COUNT(*) FROM Forums_Topics WHERE TopicID = @p0", topic));
 		}
 
 		[Fact]
 		public void PostMessageAddsAndEditsTopicsAndReplies()
 		{
-			string tag = Tag();
-			Browser newcomer = new Browser();
-			newcomer.SignIn(Db.NewUser(), "secret");
+			string tag = Db.Unique("t");
+			Browser newcomer = Browser.SignedIn();
 			newcomer.Get("/Forums/Forum.aspx");
 			newcomer.Get("/Forums/PostMessage.aspx?Action=NewTopic&ForumID=1");
 			Assert.EndsWith("/Forums/MyProfile.aspx", newcomer.Url);
@@ -179,7 +169,7 @@ namespace TorleTia.Tests
 			Assert.Contains("登录: " + name, user.Html);
 			user.Post(new Dictionary<string, string> { { "Subject", "new " + tag }, { "Message", "body " + tag } }, "SubmitMessage");
 			Assert.EndsWith("/Forums/Forum.aspx", user.Url);
-			int topic = Convert.ToInt32(Db.Scalar("SELECT TopicID FROM Forums_Topics WHERE Subject = @p0", "new " + tag));
+			int topic = Db.Number("SELECT TopicID FROM Forums_Topics WHERE Subject = @p0", "new " + tag);
 			Assert.Equal("body " + tag, Db.Scalar("SELECT Message FROM Forums_Topics WHERE TopicID = @p0", topic));
 
 			user.Get("/Forums/Topic.aspx?TopicID=" + topic);
@@ -189,7 +179,7 @@ namespace TorleTia.Tests
 			Assert.EndsWith("/Forums/Topic.aspx?TopicID=" + topic, user.Url);
 			user.Get("/Forums/PostMessage.aspx?Action=NewReply&TopicID=" + topic);
 			user.Post(new Dictionary<string, string> { { "Message", "reply " + tag } }, "SubmitMessage");
-			int reply = Convert.ToInt32(Db.Scalar("SELECT ReplyID FROM Forums_Replies WHERE TopicID = @p0 AND Message = @p1", topic, "reply " + tag));
+			int reply = Db.Number("SELECT ReplyID FROM Forums_Replies WHERE TopicID = @p0 AND Message = @p1", topic, "reply " + tag);
 
 			user.Get("/Forums/PostMessage.aspx?Action=EditTopic&TopicID=" + topic);
 			Assert.Contains("/Users/Login.aspx?ShowError=2", user.Url);
@@ -217,7 +207,7 @@ namespace TorleTia.Tests
 			visitor.Get("/Forums/MyProfile.aspx");
 			Assert.Contains("/Users/Login.aspx", visitor.Url);
 
-			string tag = Tag();
+			string tag = Db.Unique("t");
 			NewMember(Db.NewUser(), "m" + tag);
 			string name = Db.NewUser();
 			Browser user = new Browser();
@@ -241,7 +231,7 @@ namespace TorleTia.Tests
 			user.Post(form);
 			Assert.EndsWith("/Forums/Forum.aspx", user.Url);
 			Assert.Equal("changed " + tag, Db.Scalar("SELECT Signature FROM Forums_Members WHERE MemberName = @p0", "n" + tag));
-			Assert.Equal(0, Convert.ToInt32(Db.Scalar("SELECT ShowEmail FROM Forums_Members WHERE MemberName = @p0", "n" + tag)));
+			Assert.Equal(0, Db.Number("SELECT ShowEmail FROM Forums_Members WHERE MemberName = @p0", "n" + tag));
 		}
 
 		[Fact]
@@ -252,12 +242,12 @@ namespace TorleTia.Tests
 			Browser user = new Browser();
 			user.SignIn(name, "secret");
 			Assert.Contains("id=\"Header_LinkToProfileText\">填写资料<", user.Get("/Forums/Forum.aspx"));
-			int member = NewMember(name, "m" + Tag());
+			int member = NewMember(name, "m" + Db.Unique("t"));
 			string html = user.Get("/Forums/Forum.aspx");
 			Assert.Contains("<a href=\"MyProfile.aspx\"><span id=\"Header_LinkToProfileText\">会员资料<", html);
 			Assert.Contains("id=\"Header_LinkToForum\" href=\"Forum.aspx?ForumID=1\">客户留言<", html);
 
-			int topic = NewTopic(1, "header " + Tag(), member);
+			int topic = NewTopic(1, "header " + Db.Unique("t"), member);
 			Assert.Contains("id=\"Header_LinkToTopic\" href=\"Topic.aspx?TopicID=" + topic + "\">留言内容<", user.Get("/Forums/Topic.aspx?TopicID=" + topic));
 		}
 	}

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using TorleTia.WebModules.NewsManager.Business;
@@ -17,38 +14,6 @@ namespace TorleTia.Tests
 	/// </summary>
 	public class NewsTests
 	{
-		private static string Unique(string prefix)
-		{
-			return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-		}
-
-		private static Browser Admin(string page)
-		{
-			Browser browser = new Browser();
-			browser.SignIn(Db.NewUser(), "secret");
-			browser.Get(page);
-			return browser;
-		}
-
-		/// <summary>
-		/// Posts back the link with the given text in the grid row that holds rowText.
-		/// </summary>
-		private static string ClickInRow(Browser browser, string rowText, string linkText, Dictionary<string, string> fields = null)
-		{
-			foreach (Match row in Regex.Matches(browser.Html, @"<tr[^>]*>(?:(?!</tr>).)*</tr>", RegexOptions.Singleline))
-			{
-				if (!row.Value.Contains(rowText)) continue;
-				Match link = Regex.Match(row.Value, @"(?:__doPostBack|WebForm_DoPostback)\((?:&#39;|&quot;)([^&]+)&[^>]*>" + linkText + "</a>");
-				if (link.Success) return browser.Post(fields, link.Groups[1].Value);
-			}
-			throw new Exception("no " + linkText + " in a row with " + rowText + " on " + browser.Url);
-		}
-
-		private static int Count(string sql, params object[] values)
-		{
-			return Convert.ToInt32(Db.Scalar(sql, values));
-		}
-
 		[Fact]
 		public void CategoriesAreListedAddedRenamedSortedAndDeleted()
 		{
@@ -56,43 +21,45 @@ namespace TorleTia.Tests
 			visitor.Get("/Admin/News/Categories.aspx");
 			Assert.EndsWith("/error.htm", visitor.Url);
 
-			Browser admin = Admin("/Admin/News/Categories.aspx");
+			Browser admin = Browser.SignedIn();
+			admin.Get("/Admin/News/Categories.aspx");
 			Assert.Contains("公司新闻", admin.Html);
 			Assert.Contains("href=\"/Admin/News/News.aspx\"", admin.Html);
 			admin.Post(new Dictionary<string, string> { { "Create", "添加类别" } });
-			int before = Count("SELECT COUNT(*) FROM News_Categories");
+			int before = Db.Number("SELECT COUNT(*) FROM News_Categories");
 			Assert.Contains("style=\"color:Red;\">请输入类别名称", admin.Post(new Dictionary<string, string> { { "NewCatName", "" } }, "AddNew"));
-			Assert.Equal(before, Count("SELECT COUNT(*) FROM News_Categories"));
+			Assert.Equal(before, Db.Number("SELECT COUNT(*) FROM News_Categories"));
 
-			string b = Unique("b"), a = Unique("a");
+			string b = Db.Unique("b"), a = Db.Unique("a");
 			admin.Post(new Dictionary<string, string> { { "NewCatName", b } }, "AddNew");
 			admin.Post(new Dictionary<string, string> { { "Create", "添加类别" } });
 			admin.Post(new Dictionary<string, string> { { "NewCatName", a } }, "AddNew");
 			Assert.True(admin.Html.IndexOf(b) < admin.Html.IndexOf(a));
-			ClickInRow(admin, "类别名称", "类别名称");
+			admin.ClickInRow("类别名称", "类别名称");
 			Assert.True(admin.Html.IndexOf(a) < admin.Html.IndexOf(b));
 
-			ClickInRow(admin, b, "编辑");
-			ClickInRow(admin, b, "保存", new Dictionary<string, string> { { admin.Field("EditCatName"), "c" + b } });
-			Assert.Equal(1, Count("SELECT COUNT(*) FROM News_Categories WHERE NewsCateName = @p0", "c" + b));
-			ClickInRow(admin, "c" + b, "删除");
+			admin.ClickInRow(b, "编辑");
+			admin.ClickInRow(b, "保存", new Dictionary<string, string> { { admin.Field("EditCatName"), "c" + b } });
+			Assert.Equal(1, Db.Number("SELECT COUNT(*) FROM News_Categories WHERE NewsCateName = @p0", "c" + b));
+			admin.ClickInRow("c" + b, "删除");
 			Assert.DoesNotContain(b, admin.Html);
-			Assert.Equal(0, Count("SELECT COUNT(*) FROM News_Categories WHERE NewsCateName = @p0", "c" + b));
+			Assert.Equal(0, Db.Number("SELECT COUNT(*) FROM News_Categories WHERE NewsCateName = @p0", "c" + b));
 		}
 
 		[Fact]
 		public void NewsAreAddedReviewedEditedDeletedSortedAndPaged()
 		{
 			Category category = new Category();
-			category.Create(Unique("cat"));
+			category.Create(Db.Unique("cat"));
 			string page = "/Admin/News/News.aspx?NewsCateID=" + category.NewsCateID;
-			Browser admin = Admin(page);
+			Browser admin = Browser.SignedIn();
+			admin.Get(page);
 			Assert.Contains("selected=\"selected\" value=\"" + category.NewsCateID + "\"", admin.Html);
 			admin.Post(new Dictionary<string, string> { { "CatDropDown", "1" } }, "CatDropDown");
 			Assert.EndsWith("/News.aspx?NewsCateID=1", admin.Url);
 
 			admin.Get(page);
-			string approved = Unique("ok"), pending = Unique("wait");
+			string approved = Db.Unique("ok"), pending = Db.Unique("wait");
 			admin.Post(new Dictionary<string, string> { { "Create", "添加新闻" } });
 			admin.Post(new Dictionary<string, string> { { "NewTitle", approved }, { "NewBody", "正文" } }, "AddNew");
 			admin.Post(new Dictionary<string, string> { { "Create", "添加新闻" } });
@@ -104,16 +71,16 @@ namespace TorleTia.Tests
 			Assert.Contains(pending, admin.Html);
 			Assert.DoesNotContain(approved, admin.Html);
 
-			ClickInRow(admin, pending, "编辑");
-			ClickInRow(admin, pending, "保存", new Dictionary<string, string> {
+			admin.ClickInRow(pending, "编辑");
+			admin.ClickInRow(pending, "保存", new Dictionary<string, string> {
 				{ admin.Field("EditTitle"), "new" + pending }, { admin.Field("EditBody"), "新正文" }, { admin.Field("EditApproved"), "on" } });
-			Assert.Equal(1, Count("SELECT COUNT(*) FROM News_Items WHERE Title = @p0 AND Body = '新正文' AND Approved = 1", "new" + pending));
+			Assert.Equal(1, Db.Number("SELECT COUNT(*) FROM News_Items WHERE Title = @p0 AND Body = '新正文' AND Approved = 1", "new" + pending));
 			Assert.DoesNotContain(pending, admin.Html);
 
 			admin.Get(page);
-			ClickInRow(admin, approved, "删除");
+			admin.ClickInRow(approved, "删除");
 			Assert.DoesNotContain(approved, admin.Html);
-			Assert.Equal(0, Count("SELECT COUNT(*) FROM News_Items WHERE Title = @p0", approved));
+			Assert.Equal(0, Db.Number("SELECT COUNT(*) FROM News_Items WHERE Title = @p0", approved));
 
 			for (int i = 0; i < 11; i++)
 			{
@@ -131,22 +98,17 @@ namespace TorleTia.Tests
 		[Fact]
 		public void APictureIsSavedAndShownAndATextFileIsRefused()
 		{
-			byte[] png;
-			using (Bitmap bitmap = new Bitmap(4, 4))
-			using (MemoryStream stream = new MemoryStream())
-			{
-				bitmap.Save(stream, ImageFormat.Png);
-				png = stream.ToArray();
-			}
+			byte[] png = Browser.Png();
 			Category category = new Category();
-			category.Create(Unique("cat"));
-			Browser admin = Admin("/Admin/News/News.aspx?NewsCateID=" + category.NewsCateID);
-			string title = Unique("pic");
+			category.Create(Db.Unique("cat"));
+			Browser admin = Browser.SignedIn();
+			admin.Get("/Admin/News/News.aspx?NewsCateID=" + category.NewsCateID);
+			string title = Db.Unique("pic");
 			admin.Post(new Dictionary<string, string> { { "Create", "添加新闻" } });
 			admin.Post(new Dictionary<string, string> { { "NewTitle", title }, { "NewBody", "正文" } }, "AddNew", "UploadedFile", "dot.png", png);
 			string imageUrl = (string)Db.Scalar("SELECT ImageUrl FROM News_Items WHERE Title = @p0", title);
 			Assert.Equal(DateTime.Now.ToString("yyMMdd") + "dot.png", imageUrl);
-			int newsID = Count("SELECT NewsID FROM News_Items WHERE Title = @p0", title);
+			int newsID = Db.Number("SELECT NewsID FROM News_Items WHERE Title = @p0", title);
 			Assert.Contains("src=\"/NewsPic/" + imageUrl + "\"", admin.Get("/ViewNews.aspx?NewsID=" + newsID));
 			Assert.Contains("PNG", admin.Get("/NewsPic/" + imageUrl));
 
@@ -154,21 +116,7 @@ namespace TorleTia.Tests
 			admin.Post(new Dictionary<string, string> { { "Create", "添加新闻" } });
 			admin.Post(new Dictionary<string, string> { { "NewTitle", "text" + title }, { "NewBody", "正文" } }, "AddNew", "UploadedFile", "note.txt", Encoding.UTF8.GetBytes("not a picture"));
 			Assert.Contains("无效的图形格式", admin.Html);
-			Assert.Equal(0, Count("SELECT COUNT(*) FROM News_Items WHERE Title = @p0", "text" + title));
-		}
-
-		private static void LoginBoxWorks(string page)
-		{
-			string name = Db.NewUser();
-			Browser browser = new Browser();
-			browser.Get(page);
-			Assert.Contains("用户名或密码错误", browser.Post(new Dictionary<string, string> {
-				{ "UserName", name }, { "Password", "wrong" }, { "btn_login.x", "1" }, { "btn_login.y", "1" } }));
-			browser.Post(new Dictionary<string, string> { { "UserName", name }, { "Password", "secret" }, { "btn_login.x", "1" }, { "btn_login.y", "1" } });
-			Assert.EndsWith("/Index.aspx", browser.Url);
-			browser.Get(page);
-			browser.Post(new Dictionary<string, string> { { "btn_register.x", "1" }, { "btn_register.y", "1" } });
-			Assert.EndsWith("/Users/Register.aspx", browser.Url);
+			Assert.Equal(0, Db.Number("SELECT COUNT(*) FROM News_Items WHERE Title = @p0", "text" + title));
 		}
 
 		[Fact]
@@ -177,11 +125,11 @@ namespace TorleTia.Tests
 			Category one = new Category(1);
 			for (int i = 0; i < 11; i++)
 			{
-				one.AddNews(Unique("show"), "正文", 60, true, "0");
+				one.AddNews(Db.Unique("show"), "正文", 60, true, "0");
 			}
-			News newest = one.AddNews(Unique("newest"), "正文", 60, true, "0");
-			News hidden = one.AddNews(Unique("hidden"), "正文", 60, false, "0");
-			int total = Count("SELECT COUNT(*) FROM News_Items WHERE NewsCateID = 1 AND Approved = 1");
+			News newest = one.AddNews(Db.Unique("newest"), "正文", 60, true, "0");
+			News hidden = one.AddNews(Db.Unique("hidden"), "正文", 60, false, "0");
+			int total = Db.Number("SELECT COUNT(*) FROM News_Items WHERE NewsCateID = 1 AND Approved = 1");
 			int pages = (total + 9) / 10;
 
 			Browser browser = new Browser();
@@ -199,7 +147,7 @@ namespace TorleTia.Tests
 			Assert.Contains("<span id=\"PageNumber\">2</span>", browser.Html);
 			Assert.DoesNotContain(newest.Title, browser.Html);
 
-			LoginBoxWorks("/ShowNews.aspx");
+			SiteTests.LoginBoxWorks("/ShowNews.aspx");
 		}
 
 		[Fact]
@@ -209,14 +157,14 @@ namespace TorleTia.Tests
 			browser.Get("/ViewNews.aspx");
 			Assert.EndsWith("/ShowNews.aspx", browser.Url);
 
-			News news = new Category(1).AddNews(Unique("view"), "新闻正文", 60, true, "0");
+			News news = new Category(1).AddNews(Db.Unique("view"), "新闻正文", 60, true, "0");
 			string html = browser.Get("/ViewNews.aspx?NewsID=" + news.ID);
 			Assert.Contains("<h1>" + news.Title + "</h1>", html);
 			Assert.Contains(news.AddedDate.ToString("yyyy/MM/dd H:mm:ss"), html);
 			Assert.Contains("新闻正文</textarea>", html);
 			Assert.DoesNotContain("<img", html);
 
-			LoginBoxWorks("/ViewNews.aspx?NewsID=" + news.ID);
+			SiteTests.LoginBoxWorks("/ViewNews.aspx?NewsID=" + news.ID);
 		}
 
 		[Fact]
@@ -226,9 +174,9 @@ namespace TorleTia.Tests
 			List<News> added = new List<News>();
 			for (int i = 0; i < 9; i++)
 			{
-				added.Add(one.AddNews(Unique("head"), "正文", 60, true, "0"));
+				added.Add(one.AddNews(Db.Unique("head"), "正文", 60, true, "0"));
 			}
-			News pending = one.AddNews(Unique("head"), "正文", 60, false, "0");
+			News pending = one.AddNews(Db.Unique("head"), "正文", 60, false, "0");
 			string html = new Browser().Get("/Index.aspx");
 			Assert.Equal(8, Regex.Matches(html, "href='/ViewNews.aspx\\?NewsID=").Count);
 			Assert.Contains("href='/ViewNews.aspx?NewsID=" + added[8].ID + "'>" + added[8].Title + "</a>", html);
@@ -242,7 +190,7 @@ namespace TorleTia.Tests
 		public void ApprovedAgainstPendingAbstractsAndTopNum()
 		{
 			Category category = new Category();
-			category.Create(Unique("cat"));
+			category.Create(Db.Unique("cat"));
 			string longBody = new string('长', 200);
 			News approved = category.AddNews("approved", longBody, 60, true, "0");
 			News pending = category.AddNews("pending", "短", 60, false, "0");
@@ -277,7 +225,7 @@ namespace TorleTia.Tests
 		public void PagingTotalCountAndACategoryThatDoesNotExist()
 		{
 			Category category = new Category();
-			category.Create(Unique("cat"));
+			category.Create(Db.Unique("cat"));
 			for (int i = 0; i < 12; i++)
 			{
 				category.AddNews("n" + i, "正文", 60, true, "0");
@@ -304,7 +252,7 @@ namespace TorleTia.Tests
 
 			// Deleting the category deletes its news.
 			Assert.True(loaded.Delete());
-			Assert.Equal(0, Count("SELECT COUNT(*) FROM News_Items WHERE NewsCateID = @p0", category.NewsCateID));
+			Assert.Equal(0, Db.Number("SELECT COUNT(*) FROM News_Items WHERE NewsCateID = @p0", category.NewsCateID));
 			Category missing = new Category(category.NewsCateID);
 			Assert.Null(missing.NewsCateName);
 			Assert.Empty(missing.GetNews(1, out total).Tables[0].Rows);

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using TorleTia.WebModules.ProductManager.Business;
@@ -17,54 +14,9 @@ namespace TorleTia.Tests
 	/// </summary>
 	public class ProductsTests
 	{
-		private static string Token()
-		{
-			return "p" + Guid.NewGuid().ToString("N").Substring(0, 10);
-		}
-
-		private static Browser Admin()
-		{
-			Browser browser = new Browser();
-			browser.SignIn(Db.NewUser(), "secret");
-			return browser;
-		}
-
-		/// <summary>
-		/// The postback target of the grid command whose text is given, in the table row that holds rowText.
-		/// </summary>
-		private static string Target(Browser browser, string rowText, string linkText)
-		{
-			Match row = Regex.Match(browser.Html, @"<tr\b(?:(?!</tr>).)*" + Regex.Escape(rowText) + @"(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
-			Assert.True(row.Success, "no row " + rowText);
-			Match link = Regex.Match(row.Value, @"href=""javascript:(?:__doPostBack|WebForm_DoPostback)\((?:&#39;|'|&quot;)([^&'""]+)[^>]*>" + Regex.Escape(linkText) + "</a>");
-			Assert.True(link.Success, "no link " + linkText + " in row " + rowText);
-			return link.Groups[1].Value;
-		}
-
-		private static string ClickInRow(Browser browser, string rowText, string linkText, Dictionary<string, string> fields = null)
-		{
-			return browser.Post(fields, Target(browser, rowText, linkText));
-		}
-
 		private static int NewCategory(string name)
 		{
 			return new Category().Create(name);
-		}
-
-		private static byte[] Png()
-		{
-			using (Bitmap bitmap = new Bitmap(2, 2))
-			using (MemoryStream stream = new MemoryStream())
-			{
-				bitmap.SetPixel(0, 0, Color.Red);
-				bitmap.Save(stream, ImageFormat.Png);
-				return stream.ToArray();
-			}
-		}
-
-		private static Dictionary<string, string> LoginBox(string userName, string password)
-		{
-			return new Dictionary<string, string> { { "UserName", userName }, { "Password", password }, { "btn_login.x", "1" }, { "btn_login.y", "1" } };
 		}
 
 		[Fact]
@@ -74,7 +26,7 @@ namespace TorleTia.Tests
 			visitor.Get("/Admin/Products/Cate.aspx");
 			Assert.EndsWith("/error.htm", visitor.Url);
 
-			Browser admin = Admin();
+			Browser admin = Browser.SignedIn();
 			admin.Get("/Admin/Products/Cate.aspx");
 			Assert.Contains("/Admin/Products/Product.aspx", admin.Html);
 			admin.Post(new Dictionary<string, string> { { "Create", "新增类别" } });
@@ -83,7 +35,7 @@ namespace TorleTia.Tests
 			Assert.Contains("请输入类别名称", admin.Html);
 			Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM Shop_Categories WHERE ProdCateName = ''"));
 
-			string b = "b" + Token(), a = "a" + Token();
+			string b = "b" + Db.Unique("p"), a = "a" + Db.Unique("p");
 			admin.Post(new Dictionary<string, string> { { "NewCatName", b } }, "AddNew");
 			admin.Post(new Dictionary<string, string> { { "Create", "新增类别" } });
 			admin.Post(new Dictionary<string, string> { { "NewCatName", a } }, "AddNew");
@@ -92,13 +44,13 @@ namespace TorleTia.Tests
 			admin.Click("类别名称");
 			Assert.True(admin.Html.IndexOf(a) < admin.Html.IndexOf(b));
 
-			int id = Convert.ToInt32(Db.Scalar("SELECT ProdCateID FROM Shop_Categories WHERE ProdCateName = @p0", a));
-			ClickInRow(admin, a, "编辑");
-			ClickInRow(admin, a, "保存", new Dictionary<string, string> { { admin.Field("EditCatName"), "x" + a } });
+			int id = Db.Number("SELECT ProdCateID FROM Shop_Categories WHERE ProdCateName = @p0", a);
+			admin.ClickInRow(a, "编辑");
+			admin.ClickInRow(a, "保存", new Dictionary<string, string> { { admin.Field("EditCatName"), "x" + a } });
 			Assert.Equal("x" + a, new Category(id).ProdCateName);
 			Assert.Contains("x" + a, admin.Html);
 
-			ClickInRow(admin, "x" + a, "删除");
+			admin.ClickInRow("x" + a, "删除");
 			Assert.DoesNotContain("x" + a, admin.Html);
 			Assert.Equal(-1, new Category(id).ID);
 		}
@@ -106,18 +58,18 @@ namespace TorleTia.Tests
 		[Fact]
 		public void ProductAdministration()
 		{
-			string token = Token();
+			string token = Db.Unique("p");
 			int cate = NewCategory("c" + token);
 			new Category(NewCategory("gone")).Delete();
 			int other = NewCategory("o" + token);
-			Browser admin = Admin();
+			Browser admin = Browser.SignedIn();
 			admin.Get("/Admin/Products/Product.aspx");
 			admin.Post(new Dictionary<string, string> { { "CatDropDown", cate.ToString() } }, "CatDropDown");
 			Assert.EndsWith("/Admin/Products/Product.aspx?ProdCateID=" + cate, admin.Url);
 
 			admin.Post(new Dictionary<string, string> { { "Create", "新增产品" } });
 			admin.Post(new Dictionary<string, string> { { "NewProdName", "n" + token }, { "NewProdDesc", "desc" }, { "AddNew", "添加" } });
-			int id = Convert.ToInt32(Db.Scalar("SELECT ProdID FROM Shop_Products WHERE ProdName = @p0", "n" + token));
+			int id = Db.Number("SELECT ProdID FROM Shop_Products WHERE ProdName = @p0", "n" + token);
 			Product product = new Product(id);
 			Assert.Equal(cate, product.ProdCateID);
 			Assert.Equal("0", product.PictUrl);
@@ -130,13 +82,13 @@ namespace TorleTia.Tests
 			Assert.Contains("n" + token, admin.Html);
 
 			// Edit: the category picked in the row is stored (a deleted category leaves a gap in the ids).
-			ClickInRow(admin, "n" + token, "编辑");
-			ClickInRow(admin, "n" + token, "保存", new Dictionary<string, string> {
+			admin.ClickInRow("n" + token, "编辑");
+			admin.ClickInRow("n" + token, "保存", new Dictionary<string, string> {
 				{ admin.Field("EditProdName"), "e" + token }, { admin.Field("EditProdDesc"), "new desc" }, { admin.Field("EditProdCate"), other.ToString() } });
 			product = new Product(id);
 			Assert.Equal(new object[] { other, "e" + token, "new desc", "0" }, new object[] { product.ProdCateID, product.ProdName, product.ProdDesc, product.PictUrl });
 
-			ClickInRow(admin, "e" + token, "删除");
+			admin.ClickInRow("e" + token, "删除");
 			Assert.DoesNotContain("e" + token, admin.Html);
 			Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM Shop_Products WHERE ProdID = @p0", id));
 
@@ -160,9 +112,9 @@ namespace TorleTia.Tests
 		[Fact]
 		public void PictureCheck()
 		{
-			string token = Token();
+			string token = Db.Unique("p");
 			int cate = NewCategory("c" + token);
-			Browser admin = Admin();
+			Browser admin = Browser.SignedIn();
 			admin.Get("/Admin/Products/Product.aspx?ProdCateID=" + cate);
 			admin.Post(new Dictionary<string, string> { { "Create", "新增产品" } });
 			admin.Post(new Dictionary<string, string> { { "NewProdName", "t" + token }, { "AddNew", "添加" } },
@@ -171,25 +123,25 @@ namespace TorleTia.Tests
 			Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM Shop_Products WHERE ProdName = @p0", "t" + token));
 
 			admin.Post(new Dictionary<string, string> { { "NewProdName", "n" + token }, { "AddNew", "添加" } },
-				null, "UploadedFile1", "pic.png", Png());
+				null, "UploadedFile1", "pic.png", Browser.Png());
 			Assert.DoesNotContain("无效的图形格式", admin.Html);
 			string pict = (string)Db.Scalar("SELECT PictUrl FROM Shop_Products WHERE ProdName = @p0", "n" + token);
 			Assert.EndsWith("pic.png", pict);
 			Assert.StartsWith("\u0089PNG", new Browser().Get("/ProdPic/" + pict).Replace('\uFFFD', '\u0089'));
 
 			// A new picture in the grid's edit row replaces it; a text file there is refused.
-			ClickInRow(admin, "n" + token, "编辑");
-			admin.Post(null, Target(admin, "n" + token, "保存"), admin.Field("UploadedFile3"), "note.txt", Encoding.UTF8.GetBytes("text"));
+			admin.ClickInRow("n" + token, "编辑");
+			admin.Post(null, admin.Target("保存", "n" + token), admin.Field("UploadedFile3"), "note.txt", Encoding.UTF8.GetBytes("text"));
 			Assert.Contains("无效的图形格式", admin.Html);
 			Assert.Equal(pict, (string)Db.Scalar("SELECT PictUrl FROM Shop_Products WHERE ProdName = @p0", "n" + token));
-			admin.Post(null, Target(admin, "n" + token, "保存"), admin.Field("UploadedFile3"), "edit.png", Png());
+			admin.Post(null, admin.Target("保存", "n" + token), admin.Field("UploadedFile3"), "edit.png", Browser.Png());
 			Assert.EndsWith("edit.png", (string)Db.Scalar("SELECT PictUrl FROM Shop_Products WHERE ProdName = @p0", "n" + token));
 		}
 
 		[Fact]
 		public void ShowProductSearchesAndPages()
 		{
-			string token = Token();
+			string token = Db.Unique("p");
 			int cate = NewCategory("c" + token), other = NewCategory("o" + token);
 			for (int i = 0; i < 12; i++)
 			{
@@ -216,17 +168,13 @@ namespace TorleTia.Tests
 			Assert.Contains("<option selected=\"selected\" value=\"" + other + "\">", browser.Html);
 			Assert.Contains(">other</a>", browser.Html);
 			Assert.Contains("<span id=\"lblTotalCount\">1</span>", browser.Html);
-
-			string name = Db.NewUser();
-			Assert.Contains("用户名或密码错误", browser.Post(LoginBox(name, "wrong")));
-			browser.Post(LoginBox(name, "secret"));
-			Assert.EndsWith("/Index.aspx", browser.Url);
+			SiteTests.LoginBoxWorks("/ShowProduct.aspx");
 		}
 
 		[Fact]
 		public void ViewProductShowsTheProductAndCountsEachView()
 		{
-			string token = Token();
+			string token = Db.Unique("p");
 			int cate = NewCategory("c" + token);
 			int id = new Product().Create(cate, "n" + token, "d" + token, "pic.png");
 			Browser browser = new Browser();
@@ -243,17 +191,13 @@ namespace TorleTia.Tests
 
 			browser.Get("/ViewProduct.aspx");
 			Assert.EndsWith("/ShowProduct.aspx", browser.Url);
-			browser.Get("/ViewProduct.aspx?ProdID=" + id);
-			string name = Db.NewUser();
-			Assert.Contains("用户名或密码错误", browser.Post(LoginBox(name, "wrong")));
-			browser.Post(LoginBox(name, "secret"));
-			Assert.EndsWith("/Index.aspx", browser.Url);
+			SiteTests.LoginBoxWorks("/ViewProduct.aspx?ProdID=" + id);
 		}
 
 		[Fact]
 		public void HomePageHeadlinesTheNewestProductsOfEveryCategory()
 		{
-			string token = Token();
+			string token = Db.Unique("p");
 			int first = NewCategory("c" + token), second = NewCategory("d" + token);
 			List<int> ids = new List<int>();
 			for (int i = 0; i < 9; i++)
@@ -269,7 +213,7 @@ namespace TorleTia.Tests
 		[Fact]
 		public void ListsTakeCategoryZeroForEveryCategory()
 		{
-			string token = Token();
+			string token = Db.Unique("p");
 			int first = NewCategory("c" + token), second = NewCategory("d" + token);
 			int a = new Product().Create(first, "a" + token, "", "0");
 			int b = new Product().Create(second, "b" + token, "", "0");
@@ -278,7 +222,7 @@ namespace TorleTia.Tests
 			Assert.Equal(new[] { b, a }, Ids(product.GetProduct(0, 2)));
 			Assert.Equal(new[] { b }, Ids(product.GetProdTopline(0, 1)));
 			Assert.Equal(new[] { b }, Ids(new Category(second).GetProductTopline(0)));
-			Assert.Equal(Convert.ToInt32(Db.Scalar("SELECT COUNT(*) FROM Shop_Products")), product.GetProdCount());
+			Assert.Equal(Db.Number("SELECT COUNT(*) FROM Shop_Products"), product.GetProdCount());
 			Assert.Contains(a, Ids(product.GetProduct(0, 0)));
 
 			// The copy constructors reload the stored values; GetDetailsRow returns the stored row.
@@ -293,7 +237,7 @@ namespace TorleTia.Tests
 		[Fact]
 		public void SearchPagesTenAndCountsEveryMatch()
 		{
-			string token = Token();
+			string token = Db.Unique("p");
 			int first = NewCategory("c" + token), second = NewCategory("d" + token);
 			for (int i = 0; i < 11; i++)
 			{
@@ -317,7 +261,7 @@ namespace TorleTia.Tests
 		[Fact]
 		public void ClickCountGrowsByOne()
 		{
-			int id = new Product().Create(1, "click" + Token(), "", "0");
+			int id = new Product().Create(1, "click" + Db.Unique("p"), "", "0");
 			Product product = new Product(id);
 			Assert.Equal(0, product.Click);
 			Assert.True(product.AddClickDown(id));

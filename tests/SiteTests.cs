@@ -9,9 +9,22 @@ namespace TorleTia.Tests
 	/// </summary>
 	public class SiteTests
 	{
-		private static Dictionary<string, string> LoginBox(string userName, string password)
+		/// <summary>
+		/// The login box of a page: a wrong password is refused, the right one signs in and returns to
+		/// Index.aspx, the register button goes to the register page.
+		/// </summary>
+		internal static void LoginBoxWorks(string page)
 		{
-			return new Dictionary<string, string> { { "UserName", userName }, { "Password", password }, { "btn_login.x", "1" }, { "btn_login.y", "1" } };
+			string name = Db.NewUser();
+			Browser browser = new Browser();
+			browser.Get(page);
+			Assert.Contains("用户名或密码错误", browser.Post(new Dictionary<string, string> {
+				{ "UserName", name }, { "Password", "wrong" }, { "btn_login.x", "1" }, { "btn_login.y", "1" } }));
+			browser.Post(new Dictionary<string, string> { { "UserName", name }, { "Password", "secret" }, { "btn_login.x", "1" }, { "btn_login.y", "1" } });
+			Assert.EndsWith("/Index.aspx", browser.Url);
+			browser.Get(page);
+			browser.Post(new Dictionary<string, string> { { "btn_register.x", "1" }, { "btn_register.y", "1" } });
+			Assert.EndsWith("/Users/Register.aspx", browser.Url);
 		}
 
 		[Fact]
@@ -27,17 +40,9 @@ namespace TorleTia.Tests
 		[Fact]
 		public void LoginBoxSignsInOnEveryPublicPage()
 		{
-			string name = Db.NewUser();
 			foreach (string page in new[] { "/Index.aspx", "/AboutUs.aspx", "/ContactUs.aspx", "/Link.aspx", "/Sitemap.aspx" })
 			{
-				Browser browser = new Browser();
-				browser.Get(page);
-				Assert.Contains("用户名或密码错误", browser.Post(LoginBox(name, "wrong")));
-				browser.Post(LoginBox(name, "secret"));
-				Assert.EndsWith("/Index.aspx", browser.Url);
-				browser.Get(page);
-				browser.Post(new Dictionary<string, string> { { "btn_register.x", "1" }, { "btn_register.y", "1" } });
-				Assert.EndsWith("/Users/Register.aspx", browser.Url);
+				LoginBoxWorks(page);
 			}
 		}
 
@@ -94,20 +99,17 @@ namespace TorleTia.Tests
 		[Fact]
 		public void FooterLinksTheProductAdminOnlyForAProductManager()
 		{
-			Browser manager = new Browser();
-			manager.SignIn(Db.NewUser(SiteRoles.ProductManager), "secret");
+			Browser manager = Browser.SignedIn(SiteRoles.ProductManager);
 			Assert.Contains("产品管理", manager.Get("/Index.aspx"));
 
-			Browser user = new Browser();
-			user.SignIn(Db.NewUser(), "secret");
+			Browser user = Browser.SignedIn();
 			Assert.DoesNotContain("产品管理", user.Get("/Index.aspx"));
 		}
 
 		[Fact]
 		public void UserAdministration()
 		{
-			Browser refused = new Browser();
-			refused.SignIn(Db.NewUser(), "secret");
+			Browser refused = Browser.SignedIn();
 			refused.Get("/Admin/Users/Users.aspx");
 			Assert.EndsWith("/error.htm", refused.Url);
 			Browser visitor = new Browser();
@@ -115,8 +117,7 @@ namespace TorleTia.Tests
 			Assert.EndsWith("/error.htm", visitor.Url);
 
 			string someone = Db.NewUser();
-			Browser admin = new Browser();
-			admin.SignIn(Db.NewUser(100), "secret");
+			Browser admin = Browser.SignedIn(100);
 			admin.Get("/Admin/Users/Users.aspx");
 			Assert.Contains("新闻类别", admin.Html);
 			admin.Post(new Dictionary<string, string> { { "TbUsers", someone }, { "BtnSearch", "查找" } });
