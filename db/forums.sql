@@ -1,7 +1,8 @@
 -- Forums module: tables and stored procedures (MariaDB stands in for SQL Server).
 -- Load with: mysql DBNAME < db/forums.sql   (it can be loaded again: it drops what it creates)
--- A member's Email is the EmailAddress of its row in Users (db/accounts.sql); Users is read only
--- when a procedure runs, so the two files load in either order.
+-- A member's Email is the EmailAddress of its row in Users (db/accounts.sql). The views below read
+-- Users, which must exist when they are made: load accounts.sql first, as `cat db/*.sql` (start.sh)
+-- does. After that either file can be loaded again (a view outlives its tables being made again).
 -- Inside a procedure an unqualified name that matches a parameter means the parameter, so every
 -- column below is written with its table's alias.
 -- ExecuteNonQuery on a CALL returns the rows of every statement of the procedure added up (a
@@ -10,6 +11,9 @@
 -- functions (INT, where COUNT(*) would be BIGINT).
 
 SET NAMES utf8mb4;
+
+DROP VIEW IF EXISTS vw_Forums_Topics;
+DROP VIEW IF EXISTS vw_Forums_Replies;
 
 DROP PROCEDURE IF EXISTS up_Forums_GetCategories;
 DROP PROCEDURE IF EXISTS up_Forums_GetCategoryDetails;
@@ -241,32 +245,30 @@ BEGIN
 END//
 
 -- ---------------------------------------------------------------------------------------------
--- Topics. Every topic list returns the columns of up_Forums_GetTopicDetails. Lists show pinned
--- topics (IsTop) first, then the newest. Paged lists: 20 topics a page, pages start at 1, the
--- whole count in TotalCount.
+-- Topics. Every topic list returns the rows of vw_Forums_Topics: the topic with its category,
+-- reply count and author (UserID -1 and empty name and email when the member is gone). Lists show
+-- pinned topics (IsTop) first, then the newest. Paged lists: 20 topics a page, pages start at 1,
+-- the whole count in TotalCount.
 -- ---------------------------------------------------------------------------------------------
+
+CREATE VIEW vw_Forums_Topics AS
+SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
+	t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
+	COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
+FROM Forums_Topics t
+	JOIN Forums_Forums f ON f.ForumID = t.ForumID
+	LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
+	LEFT JOIN Users u ON u.UserID = m.UserID//
 
 CREATE PROCEDURE up_Forums_GetTopicDetails(IN TopicID INT)
 BEGIN
-	SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
-		t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
-	FROM Forums_Topics t
-		JOIN Forums_Forums f ON f.ForumID = t.ForumID
-		LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Topics t
 	WHERE t.TopicID = TopicID;
 END//
 
 CREATE PROCEDURE up_Forums_GetTopics(IN ForumID INT)
 BEGIN
-	SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
-		t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
-	FROM Forums_Topics t
-		JOIN Forums_Forums f ON f.ForumID = t.ForumID
-		LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Topics t
 	WHERE t.ForumID = ForumID
 	ORDER BY t.IsTop DESC, t.AddedDate DESC, t.TopicID DESC;
 END//
@@ -275,13 +277,7 @@ CREATE PROCEDURE up_Forums_GetTopicsByPage(IN ForumID INT, IN PageNumber INT, OU
 BEGIN
 	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageNumber, 1), 1) - 1) * 20;
 	SELECT COUNT(*) INTO TotalCount FROM Forums_Topics t WHERE t.ForumID = ForumID;
-	SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
-		t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
-	FROM Forums_Topics t
-		JOIN Forums_Forums f ON f.ForumID = t.ForumID
-		LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Topics t
 	WHERE t.ForumID = ForumID
 	ORDER BY t.IsTop DESC, t.AddedDate DESC, t.TopicID DESC
 	LIMIT v_Offset, 20;
@@ -294,14 +290,8 @@ BEGIN
 	SELECT COUNT(*) INTO TotalCount
 	FROM Forums_Topics t JOIN Forums_Forums f ON f.ForumID = t.ForumID
 	WHERE FieldID = 0 OR f.CategoryID = FieldID;
-	SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
-		t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
-	FROM Forums_Topics t
-		JOIN Forums_Forums f ON f.ForumID = t.ForumID
-		LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
-	WHERE FieldID = 0 OR f.CategoryID = FieldID
+	SELECT * FROM vw_Forums_Topics t
+	WHERE FieldID = 0 OR t.CategoryID = FieldID
 	ORDER BY t.IsTop DESC, t.AddedDate DESC, t.TopicID DESC
 	LIMIT v_Offset, 20;
 END//
@@ -310,13 +300,7 @@ END//
 CREATE PROCEDURE up_Forums_GetToplineTopics(IN TopNum INT)
 BEGIN
 	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
-	SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
-		t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
-	FROM Forums_Topics t
-		JOIN Forums_Forums f ON f.ForumID = t.ForumID
-		LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Topics t
 	ORDER BY t.AddedDate DESC, t.TopicID DESC
 	LIMIT v_TopNum;
 END//
@@ -343,13 +327,7 @@ BEGIN
 	FROM Forums_Topics t
 	WHERE (ForumID = 0 OR t.ForumID = ForumID)
 		AND (INSTR(t.Subject, SearchKey) > 0 OR INSTR(t.Message, SearchKey) > 0);
-	SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
-		t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
-	FROM Forums_Topics t
-		JOIN Forums_Forums f ON f.ForumID = t.ForumID
-		LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Topics t
 	WHERE (ForumID = 0 OR t.ForumID = ForumID)
 		AND (INSTR(t.Subject, SearchKey) > 0 OR INSTR(t.Message, SearchKey) > 0)
 	ORDER BY t.IsTop DESC, t.AddedDate DESC, t.TopicID DESC
@@ -361,13 +339,7 @@ CREATE PROCEDURE up_Forums_GetBestTopicsByPage(IN ForumID INT, IN PageNumber INT
 BEGIN
 	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageNumber, 1), 1) - 1) * 20;
 	SELECT COUNT(*) INTO TotalCount FROM Forums_Topics t WHERE t.ForumID = ForumID AND t.IsBest = 1;
-	SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
-		t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
-	FROM Forums_Topics t
-		JOIN Forums_Forums f ON f.ForumID = t.ForumID
-		LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Topics t
 	WHERE t.ForumID = ForumID AND t.IsBest = 1
 	ORDER BY t.AddedDate DESC, t.TopicID DESC
 	LIMIT v_Offset, 20;
@@ -377,13 +349,7 @@ END//
 CREATE PROCEDURE up_Forums_GetBestTopics(IN ForumID INT, IN TopNum INT)
 BEGIN
 	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
-	SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
-		t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
-	FROM Forums_Topics t
-		JOIN Forums_Forums f ON f.ForumID = t.ForumID
-		LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Topics t
 	WHERE t.ForumID = ForumID AND t.IsBest = 1
 	ORDER BY t.AddedDate DESC, t.TopicID DESC
 	LIMIT v_TopNum;
@@ -436,30 +402,28 @@ BEGIN
 END//
 
 -- ---------------------------------------------------------------------------------------------
--- Replies. Every reply list returns the columns of up_Forums_GetReplyDetails, oldest first.
+-- Replies. Every reply list returns the rows of vw_Forums_Replies (the reply with its author, as
+-- in vw_Forums_Topics, and the author's signature), oldest first.
 -- ---------------------------------------------------------------------------------------------
+
+CREATE VIEW vw_Forums_Replies AS
+SELECT r.ReplyID, r.TopicID, r.ForumID, r.Subject, r.Message, r.AddedDate, r.MemberID, r.MemberIP,
+	COALESCE(m.UserID, -1) AS UserID, COALESCE(m.MemberName, '') AS MemberName,
+	COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail,
+	COALESCE(m.Signature, '') AS Signature
+FROM Forums_Replies r
+	LEFT JOIN Forums_Members m ON m.MemberID = r.MemberID
+	LEFT JOIN Users u ON u.UserID = m.UserID//
 
 CREATE PROCEDURE up_Forums_GetReplyDetails(IN ReplyID INT)
 BEGIN
-	SELECT r.ReplyID, r.TopicID, r.ForumID, r.Subject, r.Message, r.AddedDate, r.MemberID, r.MemberIP,
-		COALESCE(m.UserID, -1) AS UserID, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail,
-		COALESCE(m.Signature, '') AS Signature
-	FROM Forums_Replies r
-		LEFT JOIN Forums_Members m ON m.MemberID = r.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Replies r
 	WHERE r.ReplyID = ReplyID;
 END//
 
 CREATE PROCEDURE up_Forums_GetReplies(IN TopicID INT)
 BEGIN
-	SELECT r.ReplyID, r.TopicID, r.ForumID, r.Subject, r.Message, r.AddedDate, r.MemberID, r.MemberIP,
-		COALESCE(m.UserID, -1) AS UserID, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail,
-		COALESCE(m.Signature, '') AS Signature
-	FROM Forums_Replies r
-		LEFT JOIN Forums_Members m ON m.MemberID = r.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Replies r
 	WHERE r.TopicID = TopicID
 	ORDER BY r.AddedDate, r.ReplyID;
 END//
@@ -469,13 +433,7 @@ CREATE PROCEDURE up_Forums_GetRepliesByPage(IN TopicID INT, IN PageNumber INT, I
 BEGIN
 	DECLARE v_PageSize INT DEFAULT IF(PageSize > 0, PageSize, 20);
 	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageNumber, 1), 1) - 1) * v_PageSize;
-	SELECT r.ReplyID, r.TopicID, r.ForumID, r.Subject, r.Message, r.AddedDate, r.MemberID, r.MemberIP,
-		COALESCE(m.UserID, -1) AS UserID, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail,
-		COALESCE(m.Signature, '') AS Signature
-	FROM Forums_Replies r
-		LEFT JOIN Forums_Members m ON m.MemberID = r.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Replies r
 	WHERE r.TopicID = TopicID
 	ORDER BY r.AddedDate, r.ReplyID
 	LIMIT v_Offset, v_PageSize;
@@ -560,29 +518,17 @@ END//
 -- Posts: a post is a topic or a reply.
 -- ---------------------------------------------------------------------------------------------
 
--- The topic PostID, with the columns of up_Forums_GetTopicDetails.
+-- The topic PostID.
 CREATE PROCEDURE up_Forums_GetPostsByID(IN PostID INT)
 BEGIN
-	SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
-		t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
-	FROM Forums_Topics t
-		JOIN Forums_Forums f ON f.ForumID = t.ForumID
-		LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Topics t
 	WHERE t.TopicID = PostID;
 END//
 
--- The replies of the topic PostID, with the columns of up_Forums_GetReplyDetails.
+-- The replies of the topic PostID.
 CREATE PROCEDURE up_Forums_GetRepliesByID(IN PostID INT)
 BEGIN
-	SELECT r.ReplyID, r.TopicID, r.ForumID, r.Subject, r.Message, r.AddedDate, r.MemberID, r.MemberIP,
-		COALESCE(m.UserID, -1) AS UserID, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail,
-		COALESCE(m.Signature, '') AS Signature
-	FROM Forums_Replies r
-		LEFT JOIN Forums_Members m ON m.MemberID = r.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Replies r
 	WHERE r.TopicID = PostID
 	ORDER BY r.AddedDate, r.ReplyID;
 END//
@@ -612,14 +558,8 @@ BEGIN
 	SELECT COUNT(*) INTO TotalCount
 	FROM Forums_Topics t JOIN Forums_Forums f ON f.ForumID = t.ForumID
 	WHERE FieldID = 0 OR f.CategoryID = FieldID;
-	SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
-		t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
-	FROM Forums_Topics t
-		JOIN Forums_Forums f ON f.ForumID = t.ForumID
-		LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
-	WHERE FieldID = 0 OR f.CategoryID = FieldID
+	SELECT * FROM vw_Forums_Topics t
+	WHERE FieldID = 0 OR t.CategoryID = FieldID
 	ORDER BY t.IsTop DESC, t.AddedDate DESC, t.TopicID DESC
 	LIMIT v_Offset, v_PageSize;
 END//
@@ -628,13 +568,7 @@ END//
 CREATE PROCEDURE up_Forums_GetForumTec(IN TopNum INT)
 BEGIN
 	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
-	SELECT f.CategoryID, t.ForumID, t.TopicID, t.Subject, t.Message, t.AddedDate, fn_Forums_TopicReplies(t.TopicID) AS TopicReplies,
-		t.MemberID, COALESCE(m.UserID, -1) AS UserID, t.MemberIP, COALESCE(m.MemberName, '') AS MemberName,
-		COALESCE(u.EmailAddress, '') AS Email, COALESCE(m.ShowEmail, 0) AS ShowEmail, t.IsBest, t.IsTop, t.Click
-	FROM Forums_Topics t
-		JOIN Forums_Forums f ON f.ForumID = t.ForumID
-		LEFT JOIN Forums_Members m ON m.MemberID = t.MemberID
-		LEFT JOIN Users u ON u.UserID = m.UserID
+	SELECT * FROM vw_Forums_Topics t
 	ORDER BY t.Click DESC, t.TopicID DESC
 	LIMIT v_TopNum;
 END//
