@@ -34,42 +34,45 @@ BEGIN
 		INSERT INTO Users (UserName, Password, EmailAddress) VALUES (UserName, Password, EmailAddress);
 		SET UserID = LAST_INSERT_ID();
 	END IF;
-END //
+END//
 
 CREATE PROCEDURE up_Accounts_UpdateUser(IN UserID INT, IN UserName VARCHAR(50), IN Password VARCHAR(50), IN EmailAddress VARCHAR(100))
 BEGIN
-	UPDATE Users u SET u.UserName = UserName, u.Password = Password, u.EmailAddress = EmailAddress WHERE u.UserID = UserID;
-END //
+	-- A name that another user holds is refused, as CreateUser refuses it: nothing changes.
+	IF NOT EXISTS (SELECT * FROM Users o WHERE o.UserName = UserName AND o.UserID <> UserID) THEN
+		UPDATE Users u SET u.UserName = UserName, u.Password = Password, u.EmailAddress = EmailAddress WHERE u.UserID = UserID;
+	END IF;
+END//
 
 CREATE PROCEDURE up_Accounts_GetUserDetails(IN UserID INT)
 BEGIN
 	SELECT u.UserID, u.UserName, u.Password, u.EmailAddress FROM Users u WHERE u.UserID = UserID;
-END //
+END//
 
 CREATE PROCEDURE up_Accounts_ValidateLogin(IN UserName VARCHAR(50), IN Password VARCHAR(50), OUT UserID INT)
 BEGIN
 	SET UserID = IFNULL((SELECT u.UserID FROM Users u WHERE u.UserName = UserName AND BINARY u.Password = BINARY Password), -1);
-END //
+END//
 
 CREATE PROCEDURE up_Accounts_GetUserID(IN UserName VARCHAR(50), OUT UserID INT)
 BEGIN
 	SET UserID = IFNULL((SELECT u.UserID FROM Users u WHERE u.UserName = UserName), -1);
-END //
+END//
 
 CREATE PROCEDURE up_Accounts_GetPermissions(IN UserID INT)
 BEGIN
 	SELECT p.PermissionID FROM Permissions p WHERE p.UserID = UserID;
-END //
+END//
 
 CREATE PROCEDURE up_Accounts_GetUsers(IN UserName VARCHAR(50))
 BEGIN
 	SELECT u.UserID, u.UserName, u.Password, u.EmailAddress FROM Users u
 	WHERE u.UserName LIKE CONCAT('%', UserName, '%') ORDER BY u.UserID;
-END //
+END//
 
 CREATE PROCEDURE up_Accounts_GetEmail(IN EmailAddress VARCHAR(100))
 BEGIN
 	SELECT u.UserID, u.UserName, u.Password, u.EmailAddress FROM Users u
 	WHERE u.EmailAddress LIKE CONCAT('%', EmailAddress, '%') ORDER BY u.UserID;
-END //
+END//
 DELIMITER ;

@@ -89,7 +89,8 @@ END//
 -- ---------------------------------------------------------------------------------------------
 
 -- The category's approved news when CurrentApprovedOnly is set, its pending news when not, newest
--- first, the body cut to AbstractLength characters; TopNum 0 means every row.
+-- first, the body cut to AbstractLength characters; TopNum 0 (what the news admin passes) means
+-- every row.
 CREATE PROCEDURE up_News_GetAdminNews(IN NewsCateID INT, IN CurrentApprovedOnly TINYINT(1), IN AbstractLength INT, IN TopNum INT)
 BEGIN
 	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
@@ -105,7 +106,7 @@ END//
 -- in TotalCount.
 CREATE PROCEDURE up_News_GetNews(IN NewsCateID INT, IN PageNumber INT, OUT TotalCount INT)
 BEGIN
-	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageNumber, 1), 1) - 1) * 10;
+	DECLARE v_Offset INT DEFAULT (PageNumber - 1) * 10;
 	SELECT COUNT(*) INTO TotalCount FROM News_Items n WHERE n.NewsCateID = NewsCateID AND n.Approved = 1;
 	SELECT n.NewsID, n.NewsCateID, n.Title, n.Body, n.ExpireDate, n.AddedDate, n.Approved, n.ImageUrl
 	FROM News_Items n

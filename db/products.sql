@@ -1,7 +1,6 @@
 -- ProductManager: product categories, products and their procedures (MariaDB stands in for SQL Server).
 -- It can be loaded again: it drops what it creates. Every column inside a procedure is written with
 -- its table's alias, since an unqualified name that matches a parameter means the parameter.
--- @ProdCateID 0 means every category and @TopNum 0 every row, where a list takes them.
 -- ExecuteNonQuery on a CALL returns the rows of every statement added up, so each Update, Delete
 -- and click procedure is one statement (its caller checks for 1).
 
@@ -49,95 +48,95 @@ DELIMITER //
 CREATE PROCEDURE up_Shop_GetCategories()
 BEGIN
 	SELECT c.ProdCateID, c.ProdCateName FROM Shop_Categories c ORDER BY c.ProdCateID;
-END //
+END//
 
 CREATE PROCEDURE up_Shop_GetCategoryDetails(IN ProdCateID INT)
 BEGIN
 	SELECT c.ProdCateID, c.ProdCateName FROM Shop_Categories c WHERE c.ProdCateID = ProdCateID;
-END //
+END//
 
 CREATE PROCEDURE up_Shop_InsertCategory(IN ProdCateName VARCHAR(50), OUT ProdCateID INT)
 BEGIN
 	INSERT INTO Shop_Categories (ProdCateName) VALUES (ProdCateName);
 	SET ProdCateID = LAST_INSERT_ID();
-END //
+END//
 
 CREATE PROCEDURE up_Shop_UpdateCategory(IN ProdCateID INT, IN ProdCateName VARCHAR(50))
 BEGIN
 	UPDATE Shop_Categories c SET c.ProdCateName = ProdCateName WHERE c.ProdCateID = ProdCateID;
-END //
+END//
 
 CREATE PROCEDURE up_Shop_DeleteCategory(IN ProdCateID INT)
 BEGIN
 	DELETE FROM Shop_Categories WHERE Shop_Categories.ProdCateID = ProdCateID;
-END //
+END//
 
--- The products of a category (0: of every category), newest first; TopNum 0: all of them.
+-- The products of a category, newest first; TopNum 0 (what the product admin passes): all of them.
 CREATE PROCEDURE up_Shop_GetProduct(IN ProdCateID INT, IN TopNum INT)
 BEGIN
-	DECLARE n INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
+	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
 	SELECT p.ProdID, p.ProdCateID, c.ProdCateName, p.ProdName, p.ProdDesc, p.PictUrl, p.Click
 	FROM Shop_Products p LEFT JOIN Shop_Categories c ON c.ProdCateID = p.ProdCateID
-	WHERE ProdCateID = 0 OR p.ProdCateID = ProdCateID
-	ORDER BY p.ProdID DESC LIMIT n;
-END //
+	WHERE p.ProdCateID = ProdCateID
+	ORDER BY p.ProdID DESC LIMIT v_TopNum;
+END//
 
+-- The TopNum newest products of a category; ProdCateID 0 (what the home page passes): of every category.
 CREATE PROCEDURE up_Shop_GetProdTopline(IN ProdCateID INT, IN TopNum INT)
 BEGIN
-	DECLARE n INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
 	SELECT p.ProdID, p.ProdCateID, p.ProdName, p.PictUrl, p.Click
 	FROM Shop_Products p
 	WHERE ProdCateID = 0 OR p.ProdCateID = ProdCateID
-	ORDER BY p.ProdID DESC LIMIT n;
-END //
+	ORDER BY p.ProdID DESC LIMIT TopNum;
+END//
 
 CREATE PROCEDURE up_Shop_GetProductDetails(IN ProdID INT)
 BEGIN
 	SELECT p.ProdID, p.ProdCateID, p.ProdName, p.ProdDesc, p.PictUrl, p.Click
 	FROM Shop_Products p WHERE p.ProdID = ProdID;
-END //
+END//
 
 CREATE PROCEDURE up_Shop_GetProdCount(OUT ProdCount INT)
 BEGIN
 	SELECT COUNT(*) INTO ProdCount FROM Shop_Products;
-END //
+END//
 
 CREATE PROCEDURE up_Shop_InsertProduct(IN ProdCateID INT, IN ProdName VARCHAR(400), IN ProdDesc TEXT, IN PictUrl VARCHAR(255), OUT ProdID INT)
 BEGIN
 	INSERT INTO Shop_Products (ProdCateID, ProdName, ProdDesc, PictUrl) VALUES (ProdCateID, ProdName, ProdDesc, PictUrl);
 	SET ProdID = LAST_INSERT_ID();
-END //
+END//
 
 CREATE PROCEDURE up_Shop_UpdateProduct(IN ProdID INT, IN ProdCateID INT, IN ProdName VARCHAR(400), IN ProdDesc TEXT, IN PictUrl VARCHAR(255))
 BEGIN
 	UPDATE Shop_Products p SET p.ProdCateID = ProdCateID, p.ProdName = ProdName, p.ProdDesc = ProdDesc, p.PictUrl = PictUrl
 	WHERE p.ProdID = ProdID;
-END //
+END//
 
 CREATE PROCEDURE up_Shop_DeleteProduct(IN ProdID INT)
 BEGIN
 	DELETE FROM Shop_Products WHERE Shop_Products.ProdID = ProdID;
-END //
+END//
 
 CREATE PROCEDURE up_Shop_AddProductClick(IN ProdID INT)
 BEGIN
 	UPDATE Shop_Products p SET p.Click = p.Click + 1 WHERE p.ProdID = ProdID;
-END //
+END//
 
--- The products of the category (0: every category) whose name or description holds SearchVar,
+-- The products of the category whose name or description holds SearchVar,
 -- 10 a page from PageNumber 1, with the whole count in TotalCount.
 CREATE PROCEDURE up_Shop_ProductSearch(IN SearchVar VARCHAR(100), IN ProdCateID INT, IN PageNumber INT, OUT TotalCount INT)
 BEGIN
-	DECLARE skip INT DEFAULT (GREATEST(PageNumber, 1) - 1) * 10;
+	DECLARE v_Offset INT DEFAULT (PageNumber - 1) * 10;
 	SELECT COUNT(*) INTO TotalCount FROM Shop_Products p
-	WHERE (ProdCateID = 0 OR p.ProdCateID = ProdCateID)
+	WHERE p.ProdCateID = ProdCateID
 		AND (p.ProdName LIKE CONCAT('%', SearchVar, '%') OR p.ProdDesc LIKE CONCAT('%', SearchVar, '%'));
 	SELECT p.ProdID, p.ProdCateID, c.ProdCateName, p.ProdName, p.ProdDesc, p.PictUrl, p.Click
 	FROM Shop_Products p LEFT JOIN Shop_Categories c ON c.ProdCateID = p.ProdCateID
-	WHERE (ProdCateID = 0 OR p.ProdCateID = ProdCateID)
+	WHERE p.ProdCateID = ProdCateID
 		AND (p.ProdName LIKE CONCAT('%', SearchVar, '%') OR p.ProdDesc LIKE CONCAT('%', SearchVar, '%'))
-	ORDER BY p.ProdID DESC LIMIT skip, 10;
-END //
+	ORDER BY p.ProdID DESC LIMIT v_Offset, 10;
+END//
 
 -- The admin's search: products of every category whose name or description holds SearchVar.
 CREATE PROCEDURE up_Shop_AdmProdSearch(IN SearchVar VARCHAR(100))
@@ -146,5 +145,5 @@ BEGIN
 	FROM Shop_Products p LEFT JOIN Shop_Categories c ON c.ProdCateID = p.ProdCateID
 	WHERE p.ProdName LIKE CONCAT('%', SearchVar, '%') OR p.ProdDesc LIKE CONCAT('%', SearchVar, '%')
 	ORDER BY p.ProdID DESC;
-END //
+END//
 DELIMITER ;

@@ -226,12 +226,15 @@ namespace TorleTia.Tests
 			user.Get("/Forums/MyProfile.aspx");
 			Assert.Contains("修改会员资料", user.Html);
 			Assert.Contains("hello " + tag + "</textarea>", user.Html);
+			Assert.Contains("value=\"555\"", user.Html);
 			form["tbSignature"] = "changed " + tag;
+			form["tbPhone"] = "666";
 			form["ShowEmail"] = null;
 			user.Post(form);
 			Assert.EndsWith("/Forums/Forum.aspx", user.Url);
 			Assert.Equal("changed " + tag, Db.Scalar("SELECT Signature FROM Forums_Members WHERE MemberName = @p0", "n" + tag));
 			Assert.Equal(0, Db.Number("SELECT ShowEmail FROM Forums_Members WHERE MemberName = @p0", "n" + tag));
+			Assert.Equal("666", Db.Scalar("SELECT Phone FROM Forums_Members WHERE MemberName = @p0", "n" + tag));
 		}
 
 		[Fact]

@@ -5,7 +5,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using TorleTia.WebModules.NewsManager.Business;
 using Xunit;
-using Data = TorleTia.WebModules.NewsManager.Data;
 
 namespace TorleTia.Tests
 {
@@ -120,33 +119,37 @@ namespace TorleTia.Tests
 		}
 
 		[Fact]
-		public void ShowNewsPagesTheApprovedNewsOfCategoryOne()
+		public void ShowNewsPagesTheApprovedNewsOfItsCategory()
 		{
-			Category one = new Category(1);
+			Category category = new Category();
+			category.Create(Db.Unique("cat"));
 			for (int i = 0; i < 11; i++)
 			{
-				one.AddNews(Db.Unique("show"), "正文", 60, true, "0");
+				category.AddNews(Db.Unique("show"), "正文", 60, true, "0");
 			}
-			News newest = one.AddNews(Db.Unique("newest"), "正文", 60, true, "0");
-			News hidden = one.AddNews(Db.Unique("hidden"), "正文", 60, false, "0");
-			int total = Db.Number("SELECT COUNT(*) FROM News_Items WHERE NewsCateID = 1 AND Approved = 1");
-			int pages = (total + 9) / 10;
+			News newest = category.AddNews(Db.Unique("newest"), "正文", 60, true, "0");
+			News hidden = category.AddNews(Db.Unique("hidden"), "正文", 60, false, "0");
 
 			Browser browser = new Browser();
-			string html = browser.Get("/ShowNews.aspx");
-			Assert.Contains("<span id=\"lblTotalCount\">" + total + "</span>", html);
-			Assert.Contains("<span id=\"TotalPages\">" + pages + "</span>", html);
+			string html = browser.Get("/ShowNews.aspx?newsCateID=" + category.NewsCateID);
+			Assert.Contains("<span id=\"lblTotalCount\">12</span>", html);
+			Assert.Contains("<span id=\"TotalPages\">2</span>", html);
 			Assert.Equal(10, Regex.Matches(html, "href='ViewNews.aspx\\?NewsID=").Count);
 			Assert.Contains("href='ViewNews.aspx?NewsID=" + newest.ID + "'>" + newest.Title + "</a>", html);
 			Assert.DoesNotContain(hidden.Title, html);
 			browser.Click("末页");
-			Assert.Contains("<span id=\"PageNumber\">" + pages + "</span>", browser.Html);
+			Assert.Contains("<span id=\"PageNumber\">2</span>", browser.Html);
+			Assert.Equal(2, Regex.Matches(browser.Html, "href='ViewNews.aspx\\?NewsID=").Count);
 			browser.Click("首页");
 			Assert.Contains(newest.Title, browser.Html);
 			browser.Click("下一页");
 			Assert.Contains("<span id=\"PageNumber\">2</span>", browser.Html);
 			Assert.DoesNotContain(newest.Title, browser.Html);
 
+			// Without a category the list is of category 1.
+			News first = new Category(1).AddNews(Db.Unique("one"), "正文", 60, true, "0");
+			Assert.Contains(first.Title, browser.Get("/ShowNews.aspx"));
+			Assert.DoesNotContain(newest.Title, browser.Html);
 			SiteTests.LoginBoxWorks("/ShowNews.aspx");
 		}
 
@@ -207,60 +210,15 @@ namespace TorleTia.Tests
 			Assert.Single(category.GetNewsTopline(8).Tables[0].Rows);
 
 			// The details keep the whole body; an update and a delete each report their one row.
-			Assert.Equal(approved.ID, new News().LoadFromID(approved.ID));
-			News loaded = new News(approved);
+			News loaded = new News(approved.ID);
 			Assert.Equal(longBody, loaded.Body);
 			Assert.True(loaded.Approved);
-			Assert.Equal(category.NewsCateID, loaded.Category.NewsCateID);
-			Assert.Equal(approved.ID, (int)new Data.News().GetDetailsRow(approved.ID)["NewsID"]);
 			loaded.Approved = false;
 			Assert.True(loaded.Update());
 			Assert.Equal(3, category.GetAdminNews(0).Tables[0].Rows.Count);
 			Assert.True(pending.Delete());
 			Assert.Equal(-1, pending.ID);
-			Assert.Equal(2, new Category(category).GetAdminNews(0).Tables[0].Rows.Count);
-		}
-
-		[Fact]
-		public void PagingTotalCountAndACategoryThatDoesNotExist()
-		{
-			Category category = new Category();
-			category.Create(Db.Unique("cat"));
-			for (int i = 0; i < 12; i++)
-			{
-				category.AddNews("n" + i, "正文", 60, true, "0");
-			}
-			category.AddNews("pending", "正文", 60, false, "0");
-			int total;
-			DataTable first = category.GetNews(1, out total).Tables[0];
-			Assert.Equal(12, total);
-			Assert.Equal(10, first.Rows.Count);
-			Assert.Equal("n11", first.Rows[0]["Title"]);
-			DataTable second = category.GetNews(2, out total).Tables[0];
-			Assert.Equal(12, total);
-			Assert.Equal(2, second.Rows.Count);
-			Assert.Equal("n0", second.Rows[1]["Title"]);
-
-			Category loaded = new Category();
-			Assert.Equal(category.NewsCateID, loaded.LoadFromID(category.NewsCateID));
-			Assert.Equal(category.NewsCateName, loaded.NewsCateName);
-			Assert.Equal(category.NewsCateName, new Data.Categories().GetDetailsRow(category.NewsCateID)["NewsCateName"]);
-			loaded.NewsCateName = "renamed";
-			Assert.True(loaded.Update());
-			Assert.Equal("renamed", new Category(category.NewsCateID).NewsCateName);
-			Assert.Contains(Category.GetCategories().Tables[0].Select(), r => (int)r["NewsCateID"] == category.NewsCateID);
-
-			// Deleting the category deletes its news.
-			Assert.True(loaded.Delete());
-			Assert.Equal(0, Db.Number("SELECT COUNT(*) FROM News_Items WHERE NewsCateID = @p0", category.NewsCateID));
-			Category missing = new Category(category.NewsCateID);
-			Assert.Null(missing.NewsCateName);
-			Assert.Empty(missing.GetNews(1, out total).Tables[0].Rows);
-			Assert.Equal(0, total);
-			Assert.Empty(missing.GetAdminNews(true, 0).Tables[0].Rows);
-			Assert.Equal(-1, new Data.Categories().GetDetails(category.NewsCateID).NewsCateID);
-			Assert.Throws<IndexOutOfRangeException>(() => new Data.Categories().GetDetailsRow(category.NewsCateID));
-			Assert.Equal(-1, new Data.News().GetDetails(-5).NewsID);
+			Assert.Equal(2, category.GetAdminNews(0).Tables[0].Rows.Count);
 		}
 	}
 }

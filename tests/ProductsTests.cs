@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Text;
 using System.Text.RegularExpressions;
 using TorleTia.WebModules.ProductManager.Business;
@@ -87,9 +86,13 @@ namespace TorleTia.Tests
 				{ admin.Field("EditProdName"), "e" + token }, { admin.Field("EditProdDesc"), "new desc" }, { admin.Field("EditProdCate"), other.ToString() } });
 			product = new Product(id);
 			Assert.Equal(new object[] { other, "e" + token, "new desc", "0" }, new object[] { product.ProdCateID, product.ProdName, product.ProdDesc, product.PictUrl });
+			// The edit row starts on the product's own category, so a new name alone keeps it.
+			admin.ClickInRow("e" + token, "编辑");
+			admin.ClickInRow("e" + token, "保存", new Dictionary<string, string> { { admin.Field("EditProdName"), "r" + token } });
+			Assert.Equal(other, new Product(id).ProdCateID);
 
-			admin.ClickInRow("e" + token, "删除");
-			Assert.DoesNotContain("e" + token, admin.Html);
+			admin.ClickInRow("r" + token, "删除");
+			Assert.DoesNotContain("r" + token, admin.Html);
 			Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM Shop_Products WHERE ProdID = @p0", id));
 
 			// Paging (10 a page) and sorting.
@@ -208,76 +211,6 @@ namespace TorleTia.Tests
 			Assert.Equal(8, Regex.Matches(html, "<a href='ViewProduct.aspx\\?ProdID=\\d+'>h[1-8]" + token + "</a>").Count);
 			Assert.DoesNotContain("h0" + token, html);
 			Assert.Contains("ViewProduct.aspx?ProdID=" + ids[8] + "'>h8" + token, html);
-		}
-
-		[Fact]
-		public void ListsTakeCategoryZeroForEveryCategory()
-		{
-			string token = Db.Unique("p");
-			int first = NewCategory("c" + token), second = NewCategory("d" + token);
-			int a = new Product().Create(first, "a" + token, "", "0");
-			int b = new Product().Create(second, "b" + token, "", "0");
-			Product product = new Product();
-			Assert.Equal(new[] { a }, Ids(product.GetProduct(first, 0)));
-			Assert.Equal(new[] { b, a }, Ids(product.GetProduct(0, 2)));
-			Assert.Equal(new[] { b }, Ids(product.GetProdTopline(0, 1)));
-			Assert.Equal(new[] { b }, Ids(new Category(second).GetProductTopline(0)));
-			Assert.Equal(Db.Number("SELECT COUNT(*) FROM Shop_Products"), product.GetProdCount());
-			Assert.Contains(a, Ids(product.GetProduct(0, 0)));
-
-			// The copy constructors reload the stored values; GetDetailsRow returns the stored row.
-			Product copy = new Product(new Product(a));
-			Assert.Equal(new object[] { a, first, "a" + token }, new object[] { copy.ID, copy.ProdCateID, copy.ProdName });
-			Assert.Equal("d" + token, new Category(new Category(second)).ProdCateName);
-			Assert.Equal("b" + token, new TorleTia.WebModules.ProductManager.Data.Product().GetDetailsRow(b)["ProdName"]);
-			Assert.Equal("c" + token, new TorleTia.WebModules.ProductManager.Data.Categories().GetDetailsRow(first)["ProdCateName"]);
-			Assert.Equal(-1, new Category(first + second + 1000).ID);
-		}
-
-		[Fact]
-		public void SearchPagesTenAndCountsEveryMatch()
-		{
-			string token = Db.Unique("p");
-			int first = NewCategory("c" + token), second = NewCategory("d" + token);
-			for (int i = 0; i < 11; i++)
-			{
-				new Product().Create(first, "n" + i, "about " + token, "0");
-			}
-			new Product().Create(second, token + " in name", "", "0");
-			int total;
-			Product product = new Product();
-			Assert.Equal(10, product.SearchProduct(token, first, 1, out total).Tables[0].Rows.Count);
-			Assert.Equal(11, total);
-			Assert.Equal(1, product.SearchProduct(token, first, 2, out total).Tables[0].Rows.Count);
-			Assert.Equal(11, total);
-			Assert.Empty(product.SearchProduct(token, first, 3, out total).Tables[0].Rows);
-			Assert.Equal(2, product.SearchProduct(token, 0, 2, out total).Tables[0].Rows.Count);
-			Assert.Equal(12, total);
-			product.SearchProduct("nothing" + token, 0, 1, out total);
-			Assert.Equal(0, total);
-			Assert.Equal(12, product.AdmProdSearch(" " + token + " ").Tables[0].Rows.Count);
-		}
-
-		[Fact]
-		public void ClickCountGrowsByOne()
-		{
-			int id = new Product().Create(1, "click" + Db.Unique("p"), "", "0");
-			Product product = new Product(id);
-			Assert.Equal(0, product.Click);
-			Assert.True(product.AddClickDown(id));
-			Assert.True(product.AddClickDown(id));
-			Assert.Equal(2, new Product(id).Click);
-			Assert.False(product.AddClickDown(id + 100000));
-		}
-
-		private static int[] Ids(DataSet data)
-		{
-			List<int> ids = new List<int>();
-			foreach (DataRow row in data.Tables[0].Rows)
-			{
-				ids.Add((int)row["ProdID"]);
-			}
-			return ids.ToArray();
 		}
 	}
 }

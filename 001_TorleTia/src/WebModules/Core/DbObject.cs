@@ -20,6 +20,7 @@ namespace TorleTia.WebModules.Data
 
 		/// <summary>
 		/// Builds the command, copying each caller's parameter (name without the @, value, direction).
+		/// A string input longer than its parameter's size is cut to that size, as SQL Server does.
 		/// </summary>
 		private MySqlCommand BuildCommand(MySqlConnection connection, string storedProcName, IDataParameter[] parameters)
 		{
@@ -27,7 +28,13 @@ namespace TorleTia.WebModules.Data
 			command.CommandType = CommandType.StoredProcedure;
 			foreach (IDataParameter parameter in parameters)
 			{
-				MySqlParameter p = new MySqlParameter(parameter.ParameterName.TrimStart('@'), parameter.Value ?? DBNull.Value);
+				object value = parameter.Value ?? DBNull.Value;
+				int size = ((IDbDataParameter)parameter).Size;
+				if (parameter.Direction == ParameterDirection.Input && value is string && size > 0 && ((string)value).Length > size)
+				{
+					value = ((string)value).Substring(0, size);
+				}
+				MySqlParameter p = new MySqlParameter(parameter.ParameterName.TrimStart('@'), value);
 				p.Direction = parameter.Direction;
 				if (parameter.Direction != ParameterDirection.Input)
 				{

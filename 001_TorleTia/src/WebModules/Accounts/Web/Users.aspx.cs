@@ -66,11 +66,14 @@ namespace TorleTia.WebModules.Accounts.Web {
             else {
                 myDataView = new User().GetEmail (search).Tables[0].DefaultView;
             }
+            if (UserGrid.Attributes["SortExpression"] != "")
+                myDataView.Sort = UserGrid.Attributes["SortExpression"];
             UserGrid.DataSource = myDataView;
             UserGrid.DataBind ();
         }
         
         private void BtnSearch_Click (object sender, System.EventArgs e) {
+            UserGrid.CurrentPageIndex = 0;
             BindGrid ();
         }
         

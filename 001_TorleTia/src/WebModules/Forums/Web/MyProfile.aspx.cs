@@ -45,6 +45,7 @@ namespace TorleTia.WebModules.Forums.Web
 					lbUserName.Text = currUser.UserName;
 					ShowEmail.Checked = currMember.ShowEmail;
 					tbSignature.Text = currMember.Signature;
+					tbPhone.Text = currMember.Phone;
 				}
 				else
 				{
@@ -67,6 +68,7 @@ namespace TorleTia.WebModules.Forums.Web
 				currMember.ShowEmail = ShowEmail.Checked;
 				currMember.MemberName = MemberName.Text;
 				currMember.Signature = tbSignature.Text.Trim();
+				currMember.Phone = tbPhone.Text;
                 currMember.Update();
 			}
 			else

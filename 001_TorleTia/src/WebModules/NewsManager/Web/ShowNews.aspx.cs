@@ -48,17 +48,17 @@ namespace TorleTia.WebModules.NewsManager.Web
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			if(Request.QueryString ["newsCateID"]==null)
+			{
+				this.newsCateID=1;
+			}
+			else
+			{
+				this.newsCateID=int.Parse(Request.QueryString ["newsCateID"]);
+			}
+
 			if(!IsPostBack)
 			{
-				if(Request.QueryString ["newsCateID"]==null)
-				{
-					this.newsCateID=1;
-				}
-				else
-				{
-					this.newsCateID=int.Parse(Request.QueryString ["newsCateID"]);
-				}
-				
 				BindGrid(1);
 			}
 		}
@@ -72,7 +72,7 @@ namespace TorleTia.WebModules.NewsManager.Web
 		{		
 			
 			int count=0;
-			DataView view = new Category(1).GetNews( pageNumber , out count).Tables[0].DefaultView;
+			DataView view = new Category(this.newsCateID).GetNews( pageNumber , out count).Tables[0].DefaultView;
 
 			NewsGrid.DataSource = view;
 			NewsGrid.DataBind();

@@ -186,6 +186,7 @@ namespace TorleTia.WebModules.ProductManager.Web {
 				prodCateDropDown.DataTextField = "ProdCateName" ;
 				prodCateDropDown.DataValueField = "ProdCateID"; 
 				prodCateDropDown.DataBind();
+				prodCateDropDown.SelectedIndex = prodCateDropDown.Items.IndexOf(prodCateDropDown.Items.FindByValue(DataBinder.Eval(e.Item.DataItem, "ProdCateID").ToString()));
 			}
 		}
 
