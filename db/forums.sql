@@ -464,7 +464,7 @@ END//
 
 CREATE PROCEDURE up_Forums_GetMembers()
 BEGIN
-	SELECT m.MemberID, m.UserID, u.UserName, m.MemberName, COALESCE(u.EmailAddress, '') AS Email, m.ShowEmail,
+	SELECT m.MemberID, m.UserID, m.MemberName, COALESCE(u.EmailAddress, '') AS Email, m.ShowEmail,
 		m.Phone, m.Signature, m.AddedDate
 	FROM Forums_Members m
 		LEFT JOIN Users u ON u.UserID = m.UserID
@@ -473,7 +473,7 @@ END//
 
 CREATE PROCEDURE up_Forums_GetMemberDetails(IN MemberID INT)
 BEGIN
-	SELECT m.MemberID, m.UserID, u.UserName, m.MemberName, COALESCE(u.EmailAddress, '') AS Email, m.ShowEmail,
+	SELECT m.MemberID, m.UserID, m.MemberName, COALESCE(u.EmailAddress, '') AS Email, m.ShowEmail,
 		m.Phone, m.Signature, m.AddedDate
 	FROM Forums_Members m
 		LEFT JOIN Users u ON u.UserID = m.UserID
