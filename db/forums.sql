@@ -381,22 +381,11 @@ BEGIN
 	DELETE FROM Forums_Topics WHERE Forums_Topics.TopicID = TopicID;
 END//
 
--- One row for the forum: its topics (TotalCount too), pinned, best and hot (10 replies or more)
--- topics, its posts (topics and replies) and the date of its last post (NULL when it has none).
+-- One row for the forum with its topic count, which is TotalCount too.
 CREATE PROCEDURE up_Forums_GetTopicStatus(IN ForumID INT, OUT TotalCount INT)
 BEGIN
-	DECLARE v_Topics, v_TopTopics, v_BestTopics, v_HotTopics INT DEFAULT 0;
-	DECLARE v_LastPostDate DATETIME;
-	SELECT COUNT(*), COALESCE(SUM(t.IsTop), 0), COALESCE(SUM(t.IsBest), 0), COALESCE(SUM(fn_Forums_TopicReplies(t.TopicID) >= 10), 0)
-	INTO v_Topics, v_TopTopics, v_BestTopics, v_HotTopics
-	FROM Forums_Topics t WHERE t.ForumID = ForumID;
-	SELECT MAX(p.AddedDate) INTO v_LastPostDate
-	FROM (SELECT t.AddedDate FROM Forums_Topics t WHERE t.ForumID = ForumID
-		UNION ALL
-		SELECT r.AddedDate FROM Forums_Replies r JOIN Forums_Topics t ON t.TopicID = r.TopicID WHERE t.ForumID = ForumID) p;
-	SET TotalCount = v_Topics;
-	SELECT f.ForumID, f.Name, v_Topics AS Topics, v_TopTopics AS TopTopics, v_BestTopics AS BestTopics,
-		v_HotTopics AS HotTopics, fn_Forums_ForumPosts(f.ForumID) AS Posts, v_LastPostDate AS LastPostDate
+	SET TotalCount = fn_Forums_ForumTopics(ForumID);
+	SELECT f.ForumID, f.Name, fn_Forums_ForumTopics(f.ForumID) AS Topics
 	FROM Forums_Forums f
 	WHERE f.ForumID = ForumID;
 END//

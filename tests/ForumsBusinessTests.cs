@@ -104,7 +104,7 @@ namespace TorleTia.Tests
 
 			DataRow status = Assert.Single(Rows(forum.GetTopicStatus(forum.ID, out total)));
 			Assert.Equal(21, total);
-			Assert.Equal(new object[] { 21, 0, 1, 1, 42 }, new[] { "Topics", "TopTopics", "BestTopics", "HotTopics", "Posts" }.Select(c => (object)Convert.ToInt32(status[c])));
+			Assert.Equal(21, status["Topics"]);
 
 			Assert.Equal(ids.Reverse().Take(3).Cast<object>(), Rows(forum.GetToplineTopics(3)).Select(r => r["TopicID"]));
 			Assert.Single(Rows(forum.GetToplineAuthors(1)));
