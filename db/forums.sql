@@ -319,16 +319,16 @@ BEGIN
 	LIMIT v_TopNum;
 END//
 
--- Topics whose subject or message holds SearchKey; ForumID 0 means every forum.
+-- The forum's topics whose subject or message holds SearchKey.
 CREATE PROCEDURE up_Forums_SearchTopics(IN ForumID INT, IN SearchKey VARCHAR(255), IN PageNumber INT, OUT TotalCount INT)
 BEGIN
 	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageNumber, 1), 1) - 1) * 20;
 	SELECT COUNT(*) INTO TotalCount
 	FROM Forums_Topics t
-	WHERE (ForumID = 0 OR t.ForumID = ForumID)
+	WHERE t.ForumID = ForumID
 		AND (INSTR(t.Subject, SearchKey) > 0 OR INSTR(t.Message, SearchKey) > 0);
 	SELECT * FROM vw_Forums_Topics t
-	WHERE (ForumID = 0 OR t.ForumID = ForumID)
+	WHERE t.ForumID = ForumID
 		AND (INSTR(t.Subject, SearchKey) > 0 OR INSTR(t.Message, SearchKey) > 0)
 	ORDER BY t.IsTop DESC, t.AddedDate DESC, t.TopicID DESC
 	LIMIT v_Offset, 20;
@@ -538,17 +538,17 @@ BEGIN
 	LIMIT v_TopNum;
 END//
 
--- As up_Forums_GetTopicsByField, with pages of PageSize topics (20 when it is not above 0);
--- PageIndex starts at 1.
+-- The topics of the category FieldID, as in up_Forums_GetTopicsByField, with pages of PageSize
+-- topics (20 when it is not above 0); PageIndex starts at 1.
 CREATE PROCEDURE up_Forums_GetForumPostsByField(IN FieldID INT, IN PageSize INT, IN PageIndex INT, OUT TotalCount INT)
 BEGIN
 	DECLARE v_PageSize INT DEFAULT IF(PageSize > 0, PageSize, 20);
 	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageIndex, 1), 1) - 1) * v_PageSize;
 	SELECT COUNT(*) INTO TotalCount
 	FROM Forums_Topics t JOIN Forums_Forums f ON f.ForumID = t.ForumID
-	WHERE FieldID = 0 OR f.CategoryID = FieldID;
+	WHERE f.CategoryID = FieldID;
 	SELECT * FROM vw_Forums_Topics t
-	WHERE FieldID = 0 OR t.CategoryID = FieldID
+	WHERE t.CategoryID = FieldID
 	ORDER BY t.IsTop DESC, t.AddedDate DESC, t.TopicID DESC
 	LIMIT v_Offset, v_PageSize;
 END//
@@ -572,18 +572,18 @@ BEGIN
 	WHERE u.UserName = UserName;
 END//
 
--- The forums of the category GroupID (0 means every category) with their counts; TotalCount is
--- the number of posts (topics and replies) in them all.
+-- The forums of the category GroupID with their counts; TotalCount is the number of posts (topics
+-- and replies) in them all.
 CREATE PROCEDURE up_Forums_GetPostsStatus(IN GroupID INT, OUT TotalCount INT)
 BEGIN
 	SELECT COALESCE(SUM(fn_Forums_ForumPosts(f.ForumID)), 0) INTO TotalCount
 	FROM Forums_Forums f
-	WHERE GroupID = 0 OR f.CategoryID = GroupID;
+	WHERE f.CategoryID = GroupID;
 	SELECT f.ForumID, f.CategoryID, f.Name, f.Description, f.Position, fn_Forums_ForumTopics(f.ForumID) AS Topics,
 		fn_Forums_ForumPosts(f.ForumID) AS Posts
 	FROM Forums_Forums f
-	WHERE GroupID = 0 OR f.CategoryID = GroupID
-	ORDER BY f.CategoryID, f.Position, f.ForumID;
+	WHERE f.CategoryID = GroupID
+	ORDER BY f.Position, f.ForumID;
 END//
 
 DELIMITER ;

@@ -177,10 +177,11 @@ namespace TorleTia.Tests
 			Assert.Equal(topic, Rows(posts.GetForumTec(1))[0]["TopicID"]);
 
 			int total;
-			Assert.Equal(2, Rows(posts.GetForumPostsByField(0, 2, 1, out total)).Length);
-			Assert.Equal(Db.Number("SELECT COUNT(*) FROM Forums_Topics"), total);
-			Assert.True(Rows(posts.GetPostsStatus(0, out total)).Length >= 1);
-			Assert.Equal(Db.Number("SELECT (SELECT COUNT(*) FROM Forums_Topics) + (SELECT COUNT(*) FROM Forums_Replies)"), total);
+			Assert.Equal(2, Rows(posts.GetForumPostsByField(1, 2, 1, out total)).Length);
+			Assert.Equal(Db.Number("SELECT COUNT(*) FROM Forums_Topics t JOIN Forums_Forums f ON f.ForumID = t.ForumID WHERE f.CategoryID = 1"), total);
+			Assert.Contains(Rows(posts.GetPostsStatus(1, out total)), r => (int)r["ForumID"] == 1);
+			Assert.Equal(Db.Number("SELECT (SELECT COUNT(*) FROM Forums_Topics t JOIN Forums_Forums f ON f.ForumID = t.ForumID WHERE f.CategoryID = 1)"
+				+ " + (SELECT COUNT(*) FROM Forums_Replies r JOIN Forums_Topics t ON t.TopicID = r.TopicID JOIN Forums_Forums f ON f.ForumID = t.ForumID WHERE f.CategoryID = 1)"), total);
 
 			Assert.Equal(member, Assert.Single(Rows(posts.GetUserByUserName(name)))["MemberID"]);
 			Assert.Equal(-1, Assert.Single(Rows(posts.GetUserByUserName(Db.NewUser())))["MemberID"]);

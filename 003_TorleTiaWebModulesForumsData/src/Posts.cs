@@ -61,8 +61,8 @@ namespace TorleTia.WebModules.Forums.Data
 						new SqlParameter("@PageIndex", SqlDbType.Int, 4),
 						new SqlParameter("@TotalCount", SqlDbType.Int, 4)
 						};
-			// As in Topics.GetTopicsByField: the topics of the category fieldID, 0 for every
-			// category. Pages are pageSize topics long and pageIndex starts at 1.
+			// As in Topics.GetTopicsByField: the topics of the category fieldID. Pages are
+			// pageSize topics long and pageIndex starts at 1.
 			prams[0].Value = fieldID;
 			prams[1].Value = pageSize;
 			prams[2].Value = pageIndex;
@@ -103,8 +103,8 @@ namespace TorleTia.WebModules.Forums.Data
 						new SqlParameter("@TotalCount", SqlDbType.Int, 4)
 						};
 
-			// The forums of the category groupID (0 for every category) with their topic and
-			// post counts. The number of posts in them all comes back through totalCount.
+			// The forums of the category groupID with their topic and post counts. The number of
+			// posts in them all comes back through totalCount.
 			prams[0].Value = groupID;
 			prams[1].Direction = ParameterDirection.Output;
 
