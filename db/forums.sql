@@ -233,15 +233,14 @@ BEGIN
 	DELETE FROM Forums_Forums WHERE Forums_Forums.ForumID = ForumID;
 END//
 
--- The busiest forums (most posts) first; TopNum 0 means every forum.
+-- The TopNum busiest forums (most posts) first.
 CREATE PROCEDURE up_Forums_GetForumBiz(IN TopNum INT)
 BEGIN
-	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
 	SELECT f.ForumID, f.CategoryID, f.Name, f.Description, f.Position, fn_Forums_ForumTopics(f.ForumID) AS Topics,
 		fn_Forums_ForumPosts(f.ForumID) AS Posts
 	FROM Forums_Forums f
 	ORDER BY Posts DESC, f.ForumID
-	LIMIT v_TopNum;
+	LIMIT TopNum;
 END//
 
 -- ---------------------------------------------------------------------------------------------
@@ -275,7 +274,7 @@ END//
 
 CREATE PROCEDURE up_Forums_GetTopicsByPage(IN ForumID INT, IN PageNumber INT, OUT TotalCount INT)
 BEGIN
-	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageNumber, 1), 1) - 1) * 20;
+	DECLARE v_Offset INT DEFAULT (PageNumber - 1) * 20;
 	SELECT COUNT(*) INTO TotalCount FROM Forums_Topics t WHERE t.ForumID = ForumID;
 	SELECT * FROM vw_Forums_Topics t
 	WHERE t.ForumID = ForumID
@@ -286,7 +285,7 @@ END//
 -- FieldID is a category (a field of forums); 0 means every field.
 CREATE PROCEDURE up_Forums_GetTopicsByField(IN FieldID INT, IN PageNumber INT, OUT TotalCount INT)
 BEGIN
-	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageNumber, 1), 1) - 1) * 20;
+	DECLARE v_Offset INT DEFAULT (PageNumber - 1) * 20;
 	SELECT COUNT(*) INTO TotalCount
 	FROM Forums_Topics t JOIN Forums_Forums f ON f.ForumID = t.ForumID
 	WHERE FieldID = 0 OR f.CategoryID = FieldID;
@@ -296,19 +295,17 @@ BEGIN
 	LIMIT v_Offset, 20;
 END//
 
--- The newest topics of every forum; TopNum 0 means every topic.
+-- The TopNum newest topics of every forum.
 CREATE PROCEDURE up_Forums_GetToplineTopics(IN TopNum INT)
 BEGIN
-	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
 	SELECT * FROM vw_Forums_Topics t
 	ORDER BY t.AddedDate DESC, t.TopicID DESC
-	LIMIT v_TopNum;
+	LIMIT TopNum;
 END//
 
--- The members with the most topics; Topics is their topic count. TopNum 0 means every author.
+-- The TopNum members with the most topics; Topics is their topic count.
 CREATE PROCEDURE up_Forums_GetToplineAuthors(IN TopNum INT)
 BEGIN
-	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
 	SELECT m.MemberID, m.UserID, m.MemberName, COALESCE(u.EmailAddress, '') AS Email, m.ShowEmail,
 		COUNT(*) AS Topics
 	FROM Forums_Members m
@@ -316,13 +313,13 @@ BEGIN
 		LEFT JOIN Users u ON u.UserID = m.UserID
 	GROUP BY m.MemberID, m.UserID, m.MemberName, u.EmailAddress, m.ShowEmail
 	ORDER BY Topics DESC, m.MemberID
-	LIMIT v_TopNum;
+	LIMIT TopNum;
 END//
 
 -- The forum's topics whose subject or message holds SearchKey.
 CREATE PROCEDURE up_Forums_SearchTopics(IN ForumID INT, IN SearchKey VARCHAR(255), IN PageNumber INT, OUT TotalCount INT)
 BEGIN
-	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageNumber, 1), 1) - 1) * 20;
+	DECLARE v_Offset INT DEFAULT (PageNumber - 1) * 20;
 	SELECT COUNT(*) INTO TotalCount
 	FROM Forums_Topics t
 	WHERE t.ForumID = ForumID
@@ -337,7 +334,7 @@ END//
 -- The forum's best topics (IsBest), newest first.
 CREATE PROCEDURE up_Forums_GetBestTopicsByPage(IN ForumID INT, IN PageNumber INT, OUT TotalCount INT)
 BEGIN
-	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageNumber, 1), 1) - 1) * 20;
+	DECLARE v_Offset INT DEFAULT (PageNumber - 1) * 20;
 	SELECT COUNT(*) INTO TotalCount FROM Forums_Topics t WHERE t.ForumID = ForumID AND t.IsBest = 1;
 	SELECT * FROM vw_Forums_Topics t
 	WHERE t.ForumID = ForumID AND t.IsBest = 1
@@ -345,14 +342,13 @@ BEGIN
 	LIMIT v_Offset, 20;
 END//
 
--- TopNum 0 means every best topic.
+-- The forum's TopNum newest best topics.
 CREATE PROCEDURE up_Forums_GetBestTopics(IN ForumID INT, IN TopNum INT)
 BEGIN
-	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
 	SELECT * FROM vw_Forums_Topics t
 	WHERE t.ForumID = ForumID AND t.IsBest = 1
 	ORDER BY t.AddedDate DESC, t.TopicID DESC
-	LIMIT v_TopNum;
+	LIMIT TopNum;
 END//
 
 CREATE PROCEDURE up_Forums_InsertTopic(IN ForumID INT, IN Subject VARCHAR(1000), IN Message TEXT, IN MemberID INT,
@@ -417,15 +413,14 @@ BEGIN
 	ORDER BY r.AddedDate, r.ReplyID;
 END//
 
--- Pages of PageSize replies (20 when it is not above 0), starting at 1.
+-- Pages of PageSize replies, starting at 1.
 CREATE PROCEDURE up_Forums_GetRepliesByPage(IN TopicID INT, IN PageNumber INT, IN PageSize INT)
 BEGIN
-	DECLARE v_PageSize INT DEFAULT IF(PageSize > 0, PageSize, 20);
-	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageNumber, 1), 1) - 1) * v_PageSize;
+	DECLARE v_Offset INT DEFAULT (PageNumber - 1) * PageSize;
 	SELECT * FROM vw_Forums_Replies r
 	WHERE r.TopicID = TopicID
 	ORDER BY r.AddedDate, r.ReplyID
-	LIMIT v_Offset, v_PageSize;
+	LIMIT v_Offset, PageSize;
 END//
 
 CREATE PROCEDURE up_Forums_InsertReply(IN ForumID INT, IN TopicID INT, IN Subject VARCHAR(1000), IN Message TEXT,
@@ -522,10 +517,9 @@ BEGIN
 	ORDER BY r.AddedDate, r.ReplyID;
 END//
 
--- The newest posts, topics and replies together (ReplyID 0 on a topic); TopNum 0 means every post.
+-- The TopNum newest posts, topics and replies together (ReplyID 0 on a topic).
 CREATE PROCEDURE up_Forums_GetToplinePosts(IN TopNum INT)
 BEGIN
-	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
 	SELECT p.TopicID, p.ReplyID, p.ForumID, p.Subject, p.AddedDate, p.MemberID, p.MemberName
 	FROM (SELECT t.TopicID, 0 AS ReplyID, t.ForumID, t.Subject, t.AddedDate, t.MemberID,
 			COALESCE(m.MemberName, '') AS MemberName
@@ -535,31 +529,29 @@ BEGIN
 			COALESCE(m.MemberName, '') AS MemberName
 		FROM Forums_Replies r LEFT JOIN Forums_Members m ON m.MemberID = r.MemberID) p
 	ORDER BY p.AddedDate DESC, p.TopicID DESC, p.ReplyID DESC
-	LIMIT v_TopNum;
+	LIMIT TopNum;
 END//
 
 -- The topics of the category FieldID, as in up_Forums_GetTopicsByField, with pages of PageSize
--- topics (20 when it is not above 0); PageIndex starts at 1.
+-- topics; PageIndex starts at 1.
 CREATE PROCEDURE up_Forums_GetForumPostsByField(IN FieldID INT, IN PageSize INT, IN PageIndex INT, OUT TotalCount INT)
 BEGIN
-	DECLARE v_PageSize INT DEFAULT IF(PageSize > 0, PageSize, 20);
-	DECLARE v_Offset INT DEFAULT (GREATEST(COALESCE(PageIndex, 1), 1) - 1) * v_PageSize;
+	DECLARE v_Offset INT DEFAULT (PageIndex - 1) * PageSize;
 	SELECT COUNT(*) INTO TotalCount
 	FROM Forums_Topics t JOIN Forums_Forums f ON f.ForumID = t.ForumID
 	WHERE f.CategoryID = FieldID;
 	SELECT * FROM vw_Forums_Topics t
 	WHERE t.CategoryID = FieldID
 	ORDER BY t.IsTop DESC, t.AddedDate DESC, t.TopicID DESC
-	LIMIT v_Offset, v_PageSize;
+	LIMIT v_Offset, PageSize;
 END//
 
--- The most read topics (highest Click) first; TopNum 0 means every topic.
+-- The TopNum most read topics (highest Click) first.
 CREATE PROCEDURE up_Forums_GetForumTec(IN TopNum INT)
 BEGIN
-	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
 	SELECT * FROM vw_Forums_Topics t
 	ORDER BY t.Click DESC, t.TopicID DESC
-	LIMIT v_TopNum;
+	LIMIT TopNum;
 END//
 
 -- The user and its member profile (MemberID -1 when it has none); no row for an unknown name.

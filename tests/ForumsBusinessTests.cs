@@ -47,7 +47,7 @@ namespace TorleTia.Tests
 			ForumsTests.NewReply(ForumsTests.NewTopic(secondID, "x" + tag, member), "r", member);
 			Assert.Equal(2, new Forum(secondID).Posts);
 			Assert.Single(Rows(first.GetForumBiz(1)));
-			int[] posts = Rows(first.GetForumBiz(0)).Select(r => (int)r["Posts"]).ToArray();
+			int[] posts = Rows(first.GetForumBiz(3)).Select(r => (int)r["Posts"]).ToArray();
 			Assert.Equal(posts.OrderByDescending(p => p), posts);
 
 			Assert.True(second.Delete());
@@ -95,7 +95,7 @@ namespace TorleTia.Tests
 			Assert.True(best.Update(true, false));
 			Assert.Equal(ids[3], Assert.Single(Rows(forum.GetBestTopicsByPage(forum.ID, 1, out total)))["TopicID"]);
 			Assert.Equal(1, total);
-			Assert.Single(Rows(forum.GetBestTopics(forum.ID, 0)));
+			Assert.Single(Rows(forum.GetBestTopics(forum.ID, 2)));
 
 			Topic replied = new Topic(ids[0]);
 			Assert.Equal(21, replied.Replies);
@@ -108,7 +108,7 @@ namespace TorleTia.Tests
 
 			Assert.Equal(ids.Reverse().Take(3).Cast<object>(), Rows(forum.GetToplineTopics(3)).Select(r => r["TopicID"]));
 			Assert.Single(Rows(forum.GetToplineAuthors(1)));
-			Assert.Equal(21, Convert.ToInt32(Rows(forum.GetToplineAuthors(0)).Single(r => (int)r["MemberID"] == member)["Topics"]));
+			Assert.Equal(21, Convert.ToInt32(Rows(forum.GetToplineAuthors(Db.Number("SELECT COUNT(*) FROM Forums_Members"))).Single(r => (int)r["MemberID"] == member)["Topics"]));
 			Assert.True(category.Delete());
 			Assert.Equal(-1, new Topic(ids[0]).ID);
 		}

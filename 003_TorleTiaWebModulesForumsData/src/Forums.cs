@@ -54,7 +54,7 @@ namespace TorleTia.WebModules.Forums.Data
 			SqlParameter[] prams = { new SqlParameter("@TopNum", SqlDbType.Int, 4) };
 			prams[0].Value = topNum;
 
-			// The busiest forums (most posts) first. A topNum of 0 returns every forum.
+			// The topNum busiest forums (most posts) first.
 			return RunProcedure("up_Forums_GetForumBiz", prams, "Forums");
 		}
 		#endregion

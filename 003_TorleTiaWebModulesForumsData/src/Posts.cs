@@ -46,8 +46,8 @@ namespace TorleTia.WebModules.Forums.Data
 			SqlParameter[] prams = { new SqlParameter("@TopNum", SqlDbType.Int, 4) };
 			prams[0].Value = topNum;
 
-			// The newest posts, topics and replies together (ReplyID is 0 on a topic's row). A
-			// topNum of 0 returns every post.
+			// The topNum newest posts, topics and replies together (ReplyID is 0 on a topic's
+			// row).
 			return RunProcedure("up_Forums_GetToplinePosts", prams, "Posts");
 		}
 		#endregion
@@ -78,7 +78,7 @@ namespace TorleTia.WebModules.Forums.Data
 			SqlParameter[] prams = { new SqlParameter("@TopNum", SqlDbType.Int, 4) };
 			prams[0].Value = topNum;
 
-			// The most read topics (highest Click) first. A topNum of 0 returns every topic.
+			// The topNum most read topics (highest Click) first.
 			return RunProcedure("up_Forums_GetForumTec", prams, "Posts");
 		}
 		#endregion
