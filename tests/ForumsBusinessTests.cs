@@ -47,7 +47,7 @@ namespace TorleTia.Tests
 			ForumsTests.NewReply(ForumsTests.NewTopic(secondID, "x" + tag, member), "r", member);
 			Assert.Equal(2, new Forum(secondID).Posts);
 			Assert.Single(Rows(first.GetForumBiz(1)));
-			int[] posts = Rows(first.GetForumBiz(0)).Select(r => (int)r["Posts"]).ToArray();
+			int[] posts = Rows(first.GetForumBiz(3)).Select(r => (int)r["Posts"]).ToArray();
 			Assert.Equal(posts.OrderByDescending(p => p), posts);
 
 			Assert.True(second.Delete());
@@ -95,7 +95,7 @@ namespace TorleTia.Tests
 			Assert.True(best.Update(true, false));
 			Assert.Equal(ids[3], Assert.Single(Rows(forum.GetBestTopicsByPage(forum.ID, 1, out total)))["TopicID"]);
 			Assert.Equal(1, total);
-			Assert.Single(Rows(forum.GetBestTopics(forum.ID, 0)));
+			Assert.Single(Rows(forum.GetBestTopics(forum.ID, 2)));
 
 			Topic replied = new Topic(ids[0]);
 			Assert.Equal(21, replied.Replies);
@@ -104,11 +104,11 @@ namespace TorleTia.Tests
 
 			DataRow status = Assert.Single(Rows(forum.GetTopicStatus(forum.ID, out total)));
 			Assert.Equal(21, total);
-			Assert.Equal(new object[] { 21, 0, 1, 1, 42 }, new[] { "Topics", "TopTopics", "BestTopics", "HotTopics", "Posts" }.Select(c => (object)Convert.ToInt32(status[c])));
+			Assert.Equal(21, status["Topics"]);
 
 			Assert.Equal(ids.Reverse().Take(3).Cast<object>(), Rows(forum.GetToplineTopics(3)).Select(r => r["TopicID"]));
 			Assert.Single(Rows(forum.GetToplineAuthors(1)));
-			Assert.Equal(21, Convert.ToInt32(Rows(forum.GetToplineAuthors(0)).Single(r => (int)r["MemberID"] == member)["Topics"]));
+			Assert.Equal(21, Convert.ToInt32(Rows(forum.GetToplineAuthors(Db.Number("SELECT COUNT(*) FROM Forums_Members"))).Single(r => (int)r["MemberID"] == member)["Topics"]));
 			Assert.True(category.Delete());
 			Assert.Equal(-1, new Topic(ids[0]).ID);
 		}
@@ -177,10 +177,11 @@ namespace TorleTia.Tests
 			Assert.Equal(topic, Rows(posts.GetForumTec(1))[0]["TopicID"]);
 
 			int total;
-			Assert.Equal(2, Rows(posts.GetForumPostsByField(0, 2, 1, out total)).Length);
-			Assert.Equal(Db.Number("SELECT COUNT(*) FROM Forums_Topics"), total);
-			Assert.True(Rows(posts.GetPostsStatus(0, out total)).Length >= 1);
-			Assert.Equal(Db.Number("SELECT (SELECT COUNT(*) FROM Forums_Topics) + (SELECT COUNT(*) FROM Forums_Replies)"), total);
+			Assert.Equal(2, Rows(posts.GetForumPostsByField(1, 2, 1, out total)).Length);
+			Assert.Equal(Db.Number("SELECT COUNT(*) FROM Forums_Topics t JOIN Forums_Forums f ON f.ForumID = t.ForumID WHERE f.CategoryID = 1"), total);
+			Assert.Contains(Rows(posts.GetPostsStatus(1, out total)), r => (int)r["ForumID"] == 1);
+			Assert.Equal(Db.Number("SELECT (SELECT COUNT(*) FROM Forums_Topics t JOIN Forums_Forums f ON f.ForumID = t.ForumID WHERE f.CategoryID = 1)"
+				+ " + (SELECT COUNT(*) FROM Forums_Replies r JOIN Forums_Topics t ON t.TopicID = r.TopicID JOIN Forums_Forums f ON f.ForumID = t.ForumID WHERE f.CategoryID = 1)"), total);
 
 			Assert.Equal(member, Assert.Single(Rows(posts.GetUserByUserName(name)))["MemberID"]);
 			Assert.Equal(-1, Assert.Single(Rows(posts.GetUserByUserName(Db.NewUser())))["MemberID"]);

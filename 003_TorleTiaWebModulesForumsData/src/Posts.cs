@@ -46,8 +46,8 @@ namespace TorleTia.WebModules.Forums.Data
 			SqlParameter[] prams = { new SqlParameter("@TopNum", SqlDbType.Int, 4) };
 			prams[0].Value = topNum;
 
-			// The newest posts, topics and replies together (ReplyID is 0 on a topic's row). A
-			// topNum of 0 returns every post.
+			// The topNum newest posts, topics and replies together (ReplyID is 0 on a topic's
+			// row).
 			return RunProcedure("up_Forums_GetToplinePosts", prams, "Posts");
 		}
 		#endregion
@@ -61,8 +61,8 @@ namespace TorleTia.WebModules.Forums.Data
 						new SqlParameter("@PageIndex", SqlDbType.Int, 4),
 						new SqlParameter("@TotalCount", SqlDbType.Int, 4)
 						};
-			// As in Topics.GetTopicsByField: the topics of the category fieldID, 0 for every
-			// category. Pages are pageSize topics long and pageIndex starts at 1.
+			// As in Topics.GetTopicsByField: the topics of the category fieldID. Pages are
+			// pageSize topics long and pageIndex starts at 1.
 			prams[0].Value = fieldID;
 			prams[1].Value = pageSize;
 			prams[2].Value = pageIndex;
@@ -78,7 +78,7 @@ namespace TorleTia.WebModules.Forums.Data
 			SqlParameter[] prams = { new SqlParameter("@TopNum", SqlDbType.Int, 4) };
 			prams[0].Value = topNum;
 
-			// The most read topics (highest Click) first. A topNum of 0 returns every topic.
+			// The topNum most read topics (highest Click) first.
 			return RunProcedure("up_Forums_GetForumTec", prams, "Posts");
 		}
 		#endregion
@@ -103,8 +103,8 @@ namespace TorleTia.WebModules.Forums.Data
 						new SqlParameter("@TotalCount", SqlDbType.Int, 4)
 						};
 
-			// The forums of the category groupID (0 for every category) with their topic and
-			// post counts. The number of posts in them all comes back through totalCount.
+			// The forums of the category groupID with their topic and post counts. The number of
+			// posts in them all comes back through totalCount.
 			prams[0].Value = groupID;
 			prams[1].Direction = ParameterDirection.Output;
 
