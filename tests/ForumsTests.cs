@@ -48,6 +48,7 @@ namespace TorleTia.Tests
 			Assert.Contains(tag + " no21 <img src=\"/Images/Smilies/admire.gif\"", html);
 			Assert.Contains("@example.com\">m" + tag + "</a>", html);
 			Assert.Contains("/Images/opentopic.gif", html);
+			Assert.StartsWith("GIF", new Browser().Get("/Images/opentopic.gif"));
 			Assert.DoesNotContain(tag + " no1</a>", html);
 			Assert.Contains("PostMessage.aspx?Action=NewTopic&amp;ForumID=", html);
 			Assert.DoesNotContain(">删除<", html);

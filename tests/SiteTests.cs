@@ -30,11 +30,15 @@ namespace TorleTia.Tests
 		[Fact]
 		public void HomePageHasHeaderLoginBoxAndFooter()
 		{
-			string html = new Browser().Get("/Index.aspx");
+			Browser browser = new Browser();
+			string html = browser.Get("/Index.aspx");
 			Assert.Contains("ShowNews.aspx\">新闻</a>", html);
 			Assert.Contains("name=\"btn_login\"", html);
 			Assert.Contains("Website Design", html);
 			Assert.DoesNotContain("产品管理", html);
+			// A name longer than the column is cut to the parameter's size and refused as unknown.
+			Assert.Contains("用户名或密码错误", browser.Post(new Dictionary<string, string> {
+				{ "UserName", new string('x', 55) }, { "Password", "secret" }, { "btn_login.x", "1" }, { "btn_login.y", "1" } }));
 		}
 
 		[Fact]
@@ -131,6 +135,35 @@ namespace TorleTia.Tests
 			admin.Click("编辑");
 			admin.Click("保存", new Dictionary<string, string> { { admin.Field("EditUserName"), "x" + someone }, { admin.Field("EditPassword"), "changed" } });
 			Assert.NotNull(SitePrincipal.ValidateLogin("x" + someone, "changed"));
+
+			// Another user's name is not taken over: both users go on signing in.
+			string other = Db.NewUser();
+			admin.Post(new Dictionary<string, string> { { "TbUsers", other }, { "BtnSearch", "查找" } });
+			admin.Click("编辑");
+			admin.Click("保存", new Dictionary<string, string> { { admin.Field("EditUserName"), "x" + someone } });
+			Assert.NotNull(SitePrincipal.ValidateLogin(other, "secret"));
+			Assert.NotNull(SitePrincipal.ValidateLogin("x" + someone, "changed"));
+
+			// 20 users a page; the 用户名 header sorts by name, and a search starts on the first page.
+			string token = Db.Unique("g");
+			for (int i = 0; i < 21; i++)
+			{
+				User user = new User();
+				user.UserName = token + (char)('u' - i);
+				user.Password = "secret";
+				user.EmailAddress = user.UserName + "@example.com";
+				user.Create();
+			}
+			admin.Post(new Dictionary<string, string> { { "TbUsers", token }, { "BtnSearch", "查找" } });
+			Assert.Contains(token + "u@", admin.Html);
+			Assert.DoesNotContain(token + "a@", admin.Html);
+			admin.Click("用户名");
+			Assert.Contains(token + "a@", admin.Html);
+			Assert.DoesNotContain(token + "u@", admin.Html);
+			admin.Click("&gt;");
+			Assert.Contains(token + "u@", admin.Html);
+			admin.Post(new Dictionary<string, string> { { "TbUsers", other }, { "BtnSearch", "查找" } });
+			Assert.Contains(other + "@example.com", admin.Html);
 		}
 	}
 }
