@@ -94,8 +94,7 @@ END//
 CREATE PROCEDURE up_News_GetAdminNews(IN NewsCateID INT, IN CurrentApprovedOnly TINYINT(1), IN AbstractLength INT, IN TopNum INT)
 BEGIN
 	DECLARE v_TopNum INT DEFAULT IF(TopNum > 0, TopNum, 2147483647);
-	SELECT n.NewsID, n.NewsCateID, n.Title, LEFT(n.Body, AbstractLength) AS Body, n.ExpireDate, n.AddedDate,
-		n.Approved, n.ImageUrl
+	SELECT n.NewsID, n.Title, LEFT(n.Body, AbstractLength) AS Body, n.AddedDate, n.Approved, n.ImageUrl
 	FROM News_Items n
 	WHERE n.NewsCateID = NewsCateID AND n.Approved = IF(CurrentApprovedOnly, 1, 0)
 	ORDER BY n.AddedDate DESC, n.NewsID DESC
@@ -108,7 +107,7 @@ CREATE PROCEDURE up_News_GetNews(IN NewsCateID INT, IN PageNumber INT, OUT Total
 BEGIN
 	DECLARE v_Offset INT DEFAULT (PageNumber - 1) * 10;
 	SELECT COUNT(*) INTO TotalCount FROM News_Items n WHERE n.NewsCateID = NewsCateID AND n.Approved = 1;
-	SELECT n.NewsID, n.NewsCateID, n.Title, n.Body, n.ExpireDate, n.AddedDate, n.Approved, n.ImageUrl
+	SELECT n.NewsID, n.Title, n.AddedDate
 	FROM News_Items n
 	WHERE n.NewsCateID = NewsCateID AND n.Approved = 1
 	ORDER BY n.AddedDate DESC, n.NewsID DESC
@@ -118,7 +117,7 @@ END//
 -- The category's TopNum newest approved news.
 CREATE PROCEDURE up_News_GetNewsTopline(IN NewsCateID INT, IN TopNum INT)
 BEGIN
-	SELECT n.NewsID, n.NewsCateID, n.Title, n.Body, n.ExpireDate, n.AddedDate, n.Approved, n.ImageUrl
+	SELECT n.NewsID, n.Title, n.AddedDate
 	FROM News_Items n
 	WHERE n.NewsCateID = NewsCateID AND n.Approved = 1
 	ORDER BY n.AddedDate DESC, n.NewsID DESC

@@ -84,7 +84,7 @@ END//
 -- The TopNum newest products of a category; ProdCateID 0 (what the home page passes): of every category.
 CREATE PROCEDURE up_Shop_GetProdTopline(IN ProdCateID INT, IN TopNum INT)
 BEGIN
-	SELECT p.ProdID, p.ProdCateID, p.ProdName, p.PictUrl, p.Click
+	SELECT p.ProdID, p.ProdName
 	FROM Shop_Products p
 	WHERE ProdCateID = 0 OR p.ProdCateID = ProdCateID
 	ORDER BY p.ProdID DESC LIMIT TopNum;
@@ -131,7 +131,7 @@ BEGIN
 	SELECT COUNT(*) INTO TotalCount FROM Shop_Products p
 	WHERE p.ProdCateID = ProdCateID
 		AND (p.ProdName LIKE CONCAT('%', SearchVar, '%') OR p.ProdDesc LIKE CONCAT('%', SearchVar, '%'));
-	SELECT p.ProdID, p.ProdCateID, c.ProdCateName, p.ProdName, p.ProdDesc, p.PictUrl, p.Click
+	SELECT p.ProdID, c.ProdCateName, p.ProdName, p.Click
 	FROM Shop_Products p LEFT JOIN Shop_Categories c ON c.ProdCateID = p.ProdCateID
 	WHERE p.ProdCateID = ProdCateID
 		AND (p.ProdName LIKE CONCAT('%', SearchVar, '%') OR p.ProdDesc LIKE CONCAT('%', SearchVar, '%'))

@@ -44,10 +44,10 @@ namespace TorleTia.WebModules.Accounts.Business
 			return permissions.Contains(permissionID);
 		}
 
+		// No roles are configured: the pages ask HasPermission.
 		public bool IsInRole(string role)
 		{
-			int permissionID;
-			return int.TryParse(role, out permissionID) && HasPermission(permissionID);
+			return false;
 		}
 
 		public IIdentity Identity

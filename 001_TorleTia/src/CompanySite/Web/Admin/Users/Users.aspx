@@ -22,7 +22,6 @@
 <EditItemTemplate><asp:TextBox id="EditUserName" Text='<%# DataBinder.Eval(Container.DataItem, "UserName") %>' runat="server" /></EditItemTemplate>
 </asp:TemplateColumn>
 <asp:TemplateColumn HeaderText="密码">
-<ItemTemplate><%# DataBinder.Eval(Container.DataItem, "Password") %></ItemTemplate>
 <EditItemTemplate><asp:TextBox id="EditPassword" Text='<%# DataBinder.Eval(Container.DataItem, "Password") %>' runat="server" /></EditItemTemplate>
 </asp:TemplateColumn>
 <asp:BoundColumn DataField="EmailAddress" HeaderText="电子邮件" ReadOnly="true" SortExpression="EmailAddress" />

@@ -4,5 +4,4 @@
 &gt; <asp:HyperLink id="LinkToForum" runat="server" />
 &gt; <asp:HyperLink id="LinkToTopic" runat="server" />
 | <a href="MyProfile.aspx"><asp:Label id="LinkToProfileText" runat="server" /></a>
-| <a href="SearchResult.aspx?ForumID=1">搜索</a>
 </div>
