@@ -45,8 +45,16 @@ namespace TorleTia.Tests
 		/// </summary>
 		public static string NewUser(params int[] permissions)
 		{
+			return NewUser(Unique("u"), permissions);
+		}
+
+		/// <summary>
+		/// Registers a new user of the given name, as NewUser does.
+		/// </summary>
+		public static string NewUser(string userName, params int[] permissions)
+		{
 			User user = new User();
-			user.UserName = Unique("u");
+			user.UserName = userName;
 			user.Password = "secret";
 			user.EmailAddress = user.UserName + "@example.com";
 			user.Create();

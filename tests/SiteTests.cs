@@ -148,11 +148,7 @@ namespace TorleTia.Tests
 			string token = Db.Unique("g");
 			for (int i = 0; i < 21; i++)
 			{
-				User user = new User();
-				user.UserName = token + (char)('u' - i);
-				user.Password = "secret";
-				user.EmailAddress = user.UserName + "@example.com";
-				user.Create();
+				Db.NewUser(token + (char)('u' - i));
 			}
 			admin.Post(new Dictionary<string, string> { { "TbUsers", token }, { "BtnSearch", "查找" } });
 			Assert.Contains(token + "u@", admin.Html);
