@@ -12,6 +12,7 @@
 
 SET NAMES utf8mb4;
 
+DROP VIEW IF EXISTS vw_Forums_Forums;
 DROP VIEW IF EXISTS vw_Forums_Topics;
 DROP VIEW IF EXISTS vw_Forums_Replies;
 
@@ -194,23 +195,25 @@ BEGIN
 END//
 
 -- ---------------------------------------------------------------------------------------------
--- Forums
+-- Forums. Every forum list returns the rows of vw_Forums_Forums: the forum with its topic and
+-- post (topics and replies) counts.
 -- ---------------------------------------------------------------------------------------------
+
+CREATE VIEW vw_Forums_Forums AS
+SELECT f.ForumID, f.CategoryID, f.Name, f.Description, f.Position, fn_Forums_ForumTopics(f.ForumID) AS Topics,
+	fn_Forums_ForumPosts(f.ForumID) AS Posts
+FROM Forums_Forums f//
 
 CREATE PROCEDURE up_Forums_GetForums(IN CategoryID INT)
 BEGIN
-	SELECT f.ForumID, f.CategoryID, f.Name, f.Description, f.Position, fn_Forums_ForumTopics(f.ForumID) AS Topics,
-		fn_Forums_ForumPosts(f.ForumID) AS Posts
-	FROM Forums_Forums f
+	SELECT * FROM vw_Forums_Forums f
 	WHERE f.CategoryID = CategoryID
 	ORDER BY f.Position, f.ForumID;
 END//
 
 CREATE PROCEDURE up_Forums_GetForumDetails(IN ForumID INT)
 BEGIN
-	SELECT f.ForumID, f.CategoryID, f.Name, f.Description, f.Position, fn_Forums_ForumTopics(f.ForumID) AS Topics,
-		fn_Forums_ForumPosts(f.ForumID) AS Posts
-	FROM Forums_Forums f
+	SELECT * FROM vw_Forums_Forums f
 	WHERE f.ForumID = ForumID;
 END//
 
@@ -236,10 +239,8 @@ END//
 -- The TopNum busiest forums (most posts) first.
 CREATE PROCEDURE up_Forums_GetForumBiz(IN TopNum INT)
 BEGIN
-	SELECT f.ForumID, f.CategoryID, f.Name, f.Description, f.Position, fn_Forums_ForumTopics(f.ForumID) AS Topics,
-		fn_Forums_ForumPosts(f.ForumID) AS Posts
-	FROM Forums_Forums f
-	ORDER BY Posts DESC, f.ForumID
+	SELECT * FROM vw_Forums_Forums f
+	ORDER BY f.Posts DESC, f.ForumID
 	LIMIT TopNum;
 END//
 
@@ -571,9 +572,7 @@ BEGIN
 	SELECT COALESCE(SUM(fn_Forums_ForumPosts(f.ForumID)), 0) INTO TotalCount
 	FROM Forums_Forums f
 	WHERE f.CategoryID = GroupID;
-	SELECT f.ForumID, f.CategoryID, f.Name, f.Description, f.Position, fn_Forums_ForumTopics(f.ForumID) AS Topics,
-		fn_Forums_ForumPosts(f.ForumID) AS Posts
-	FROM Forums_Forums f
+	SELECT * FROM vw_Forums_Forums f
 	WHERE f.CategoryID = GroupID
 	ORDER BY f.Position, f.ForumID;
 END//
