@@ -41,11 +41,13 @@ namespace TorleTia.Tests
 		{
 			string tag = Db.Unique("t");
 			int member = NewMember(Db.NewUser(), "m" + tag);
-			for (int i = 1; i <= 21; i++) NewTopic(1, tag + " no" + i + (i == 21 ? " [(|]" : ""), member);
+			for (int i = 1; i <= 21; i++) NewTopic(1, tag + " no" + i + (i == 21 ? " [(|]" : "") + (i == 20 ? " [URL]http://a.example/[/URL] [URL]http://b.example/[/URL]" : ""), member);
 
 			Browser visitor = new Browser();
 			string html = visitor.Get("/Forums/Forum.aspx");
 			Assert.Contains(tag + " no21 <img src=\"/Images/Smilies/admire.gif\"", html);
+			// Each [URL] tag of a line is a link of its own.
+			Assert.Contains(tag + " no20 <a href=\"http://a.example/\" target=\"_blank\">http://a.example/</a> <a href=\"http://b.example/\"", html);
 			Assert.Contains("@example.com\">m" + tag + "</a>", html);
 			Assert.Contains("/Images/opentopic.gif", html);
 			Assert.StartsWith("GIF", new Browser().Get("/Images/opentopic.gif"));

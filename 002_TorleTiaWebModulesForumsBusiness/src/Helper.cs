@@ -78,9 +78,9 @@ namespace TorleTia.WebModules.Forums.Business
             text = text.Replace("[:-p]", "<img src=\"" + imageFolder + "tongue.gif\" border=\"0\"/>");//Tongue
 
             // Runs after the emoticons, so a tag inside a [URL] body is already img markup when
-            // the link is built. '.' excludes line breaks, so the body stays on one line. '.*' is
-            // greedy, so the match ends at the last [/URL] on that line.
-            text = Regex.Replace(text, @"\[URL\](?<url>.*)\[/URL\]", new MatchEvaluator(FormatUrlTag), RegexOptions.IgnoreCase);
+            // the link is built. '.' excludes line breaks, so the body stays on one line. '.*?' is
+            // lazy, so each [URL] tag ends at its own [/URL].
+            text = Regex.Replace(text, @"\[URL\](?<url>.*?)\[/URL\]", new MatchEvaluator(FormatUrlTag), RegexOptions.IgnoreCase);
             
             // Runs after the URL pass. If line breaks became <br> first, '.' could reach across
             // lines. Replacing "\n" before dropping "\r" turns "a\r\nb" into "a<br>b", and a lone
@@ -191,7 +191,7 @@ namespace TorleTia.WebModules.Forums.Business
             text = text.Replace("[:-p]", "<img src=\"" + imageFolder + "tongue.gif\" border=\"0\"/>");//Tongue
 
             // The same ordering rules as in ProcessSpecialTags apply here.
-            text = Regex.Replace(text, @"\[URL\](?<url>.*)\[/URL\]", new MatchEvaluator(FormatUrlTag), RegexOptions.IgnoreCase);
+            text = Regex.Replace(text, @"\[URL\](?<url>.*?)\[/URL\]", new MatchEvaluator(FormatUrlTag), RegexOptions.IgnoreCase);
             
             text = text.Replace("\n", "<br>");
             text = text.Replace("\r", "");
