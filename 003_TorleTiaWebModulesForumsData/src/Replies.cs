@@ -107,7 +107,7 @@ namespace TorleTia.WebModules.Forums.Data
 								new SqlParameter("@Subject", SqlDbType.NVarChar, 1000),
 								new SqlParameter("@Message", SqlDbType.NVarChar, 4000),
 								new SqlParameter("@MemberID", SqlDbType.Int, 4),
-								new SqlParameter("@MemberIP", SqlDbType.VarChar, 15),
+								new SqlParameter("@MemberIP", SqlDbType.VarChar, 45),
 								new SqlParameter("@ReplyID", SqlDbType.Int, 4)
 								};
 			prams[0].Value = forumID;

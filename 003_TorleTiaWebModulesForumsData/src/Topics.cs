@@ -233,7 +233,7 @@ namespace TorleTia.WebModules.Forums.Data
 								new SqlParameter("@Subject", SqlDbType.NVarChar, 1000),
 								new SqlParameter("@Message", SqlDbType.NVarChar, 4000),
 								new SqlParameter("@MemberID", SqlDbType.Int, 4),
-								new SqlParameter("@MemberIP", SqlDbType.VarChar, 15),
+								new SqlParameter("@MemberIP", SqlDbType.VarChar, 45),
 								new SqlParameter("@IsTop", SqlDbType.Bit),
 								new SqlParameter("@TopicID", SqlDbType.Int, 4)
 								};
