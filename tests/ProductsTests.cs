@@ -95,6 +95,15 @@ namespace TorleTia.Tests
 			Assert.DoesNotContain("r" + token, admin.Html);
 			Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM Shop_Products WHERE ProdID = @p0", id));
 
+			// A product deleted while its row is being edited is not saved, and the list goes on.
+			int gone = new Product().Create(cate, "g" + token, "", "0");
+			admin.Get("/Admin/Products/Product.aspx?ProdCateID=" + cate);
+			admin.ClickInRow("g" + token, "编辑");
+			new Product(gone).Delete();
+			admin.ClickInRow("g" + token, "保存");
+			Assert.EndsWith("/Admin/Products/Product.aspx?ProdCateID=" + cate, admin.Url);
+			Assert.DoesNotContain("g" + token, admin.Html);
+
 			// Paging (10 a page) and sorting.
 			for (int i = 0; i < 11; i++)
 			{

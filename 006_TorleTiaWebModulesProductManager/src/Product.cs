@@ -30,9 +30,14 @@ namespace TorleTia.WebModules.ProductManager.Business
 		private void LoadFromID()
 		{	
 			Data.Product product = new Data.Product();
-			// The product ID field is never reassigned from the loaded details; only the other
-			// fields are refreshed.
+			// A product that is not found resets every field (its ID to -1); a found one keeps its
+			// ID, and only the other fields are refreshed.
 			ProductDetails details = product.GetDetails(prodID);
+			if (details.ProdID == -1)
+			{
+				ResetProperties();
+				return;
+			}
 			this.prodCateID = details.ProdCateID;
 			this.prodName = details.ProdName;
 			this.prodDesc = details.ProdDesc;
