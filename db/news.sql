@@ -139,9 +139,9 @@ BEGIN
 	SET NewsID = LAST_INSERT_ID();
 END//
 
-CREATE PROCEDURE up_News_UpdateNews(IN NewsID INT, IN Title VARCHAR(400), IN Body TEXT, IN Approved TINYINT(1))
+CREATE PROCEDURE up_News_UpdateNews(IN NewsID INT, IN Title VARCHAR(400), IN Body TEXT, IN ExpireDate INT, IN Approved TINYINT(1))
 BEGIN
-	UPDATE News_Items n SET n.Title = Title, n.Body = Body, n.Approved = Approved
+	UPDATE News_Items n SET n.Title = Title, n.Body = Body, n.ExpireDate = ExpireDate, n.Approved = Approved
 	WHERE n.NewsID = NewsID;
 END//
 

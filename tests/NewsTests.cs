@@ -214,7 +214,9 @@ namespace TorleTia.Tests
 			Assert.Equal(longBody, loaded.Body);
 			Assert.True(loaded.Approved);
 			loaded.Approved = false;
+			loaded.ExpireDate = 30;
 			Assert.True(loaded.Update());
+			Assert.Equal(30, new News(approved.ID).ExpireDate);
 			Assert.Equal(3, category.GetAdminNews(0).Tables[0].Rows.Count);
 			Assert.True(pending.Delete());
 			Assert.Equal(-1, pending.ID);

@@ -34,6 +34,11 @@ namespace TorleTia.WebModules.NewsManager.Business
 
 			Data.News adp = new Data.News();
 			NewsDetails detNews = adp.GetDetails(newsID);
+			if (detNews.NewsID == -1)
+			{
+				ResetProperties();
+				return;
+			}
 		
 			//initialize members using the NewsDetails object
 			newsCateID  = detNews.NewsCateID;
@@ -100,7 +105,7 @@ namespace TorleTia.WebModules.NewsManager.Business
 		public bool Update()
 		{
 			Data.News adp = new Data.News();
-			return adp.Update(newsID, title, body, approved);
+			return adp.Update(newsID, title, body, expireDate, approved);
 		}
 
 

@@ -267,7 +267,7 @@ namespace TorleTia.WebModules.NewsManager.Data
 			return(bStatus == 1);
 		}
 
-		public bool Update(int newsID, string title, string body, bool approved)
+		public bool Update(int newsID, string title, string body, int expireDate, bool approved)
 		{
 			int bStatus = 0;
 			SqlParameter[] commandParameters = new SqlParameter[]
@@ -275,6 +275,7 @@ namespace TorleTia.WebModules.NewsManager.Data
 				new SqlParameter("@NewsID", SqlDbType.Int, 4),
 				new SqlParameter("@Title", SqlDbType.NVarChar, 400),
 				new SqlParameter("@Body", SqlDbType.NVarChar, 4000),
+				new SqlParameter("@ExpireDate", SqlDbType.Int, 4),
 				new SqlParameter("@Approved", SqlDbType.Bit, 1)
 			};
 			commandParameters[0].Value = newsID;
@@ -282,7 +283,8 @@ namespace TorleTia.WebModules.NewsManager.Data
 			// 4000 set the declared parameter lengths.
 			commandParameters[1].Value = title.Trim();
 			commandParameters[2].Value = body.Trim();
-			commandParameters[3].Value = approved;
+			commandParameters[3].Value = expireDate;
+			commandParameters[4].Value = approved;
 			base.RunProcedure("up_News_UpdateNews", commandParameters, out bStatus);
 			return(bStatus == 1);
 		}
