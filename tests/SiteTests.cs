@@ -59,6 +59,9 @@ namespace TorleTia.Tests
 			Assert.Contains("网址：" + Browser.Root + "/", browser.Get("/ContactUs.aspx"));
 			Assert.Contains("<p>" + Browser.Root + "/</p>", browser.Get("/Link.aspx"));
 			Assert.Contains("产品展示", browser.Get("/News/ShowProduct.aspx"));
+			// An address that is no page gets the application's error text, without the error's details.
+			Assert.Contains("Application Error", browser.Get("/NoSuchPage.aspx"));
+			Assert.DoesNotContain("Stack Trace", browser.Html);
 		}
 
 		[Fact]
@@ -98,6 +101,14 @@ namespace TorleTia.Tests
 			browser.Get("/Users/Login.aspx");
 			browser.Post(new Dictionary<string, string> { { "UserName", name }, { "Password", "secret" }, { "Submit", "登录" } });
 			Assert.EndsWith("/AboutUs.aspx", browser.Url);
+
+			// Opened with no referrer, or from another site's page, the login goes on to the home page.
+			foreach (string referrer in new[] { null, Browser.Root.Replace("127.0.0.1", "localhost") + "/AboutUs.aspx" })
+			{
+				browser.Url = referrer;
+				browser.SignIn(name, "secret");
+				Assert.Equal(Browser.Root + "/Index.aspx", browser.Url);
+			}
 		}
 
 		[Fact]

@@ -41,16 +41,20 @@ namespace TorleTia.CompanySite.Web {
         
         protected void Application_Error(Object sender, EventArgs e) {
             String err = "<link rel=\"stylesheet\" href=\"/Styles.CSS\">";
-            err = err + "<h1>Application Error</h1><hr/>" + "An unexpected error has occurred in this Application. " + "The system administrators have been notified. " + "Please feel free to contact us with the information surrounding this error." + "<br/>" + "The error occurred in: " + HttpUtility.HtmlEncode (Request.Url.ToString ()) + "<br/>" + "Error Message: <font class=\"ErrorMessage\">" + HttpUtility.HtmlEncode (Server.GetLastError ().Message.ToString ()) + "</font>" + "<hr/><b>Stack Trace:</b><br/>" + HttpUtility.HtmlEncode (Server.GetLastError ().ToString ());
+            err = err + "<h1>Application Error</h1><hr/>" + "An unexpected error has occurred in this Application. " + "The system administrators have been notified. " + "Please feel free to contact us with the information surrounding this error." + "<br/>" + "The error occurred in: " + HttpUtility.HtmlEncode (Request.Url.ToString ());
             Response.Write (err);
             
-            if (!EventLog.SourceExists ("portal.example")) {
-                EventLog.CreateEventSource ("portal.example", "Application");
+            try {
+                if (!EventLog.SourceExists ("portal.example")) {
+                    EventLog.CreateEventSource ("portal.example", "Application");
+                }
+                // Logging to the event log requires special permissions. Typically, Web applications now log
+                // to SQL, but this would be how to log the error to the event log if you want to use it (and
+                // have the appropriate permissions); without them the error is not logged.
+                EventLog.WriteEntry ("portal.example", Server.GetLastError ().Message, EventLogEntryType.Error);
             }
-            // Logging to the event log requires special permissions. Typically, Web applications now log
-            // to SQL, but this would be how to log the error to the event log if you want to use it (and
-            // have the appropriate permissions)
-            EventLog.WriteEntry ("portal.example", Server.GetLastError ().Message, EventLogEntryType.Error);
+            catch (System.Security.SecurityException) {
+            }
             Server.ClearError ();
         }
         

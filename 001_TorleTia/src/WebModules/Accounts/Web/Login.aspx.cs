@@ -25,11 +25,12 @@ namespace TorleTia.WebModules.Accounts.Web {
         private void Page_Load(object sender, System.EventArgs e) {
             // 在此处放置初始化页的用户代码
             if (!IsPostBack) {
-                if (Request.UrlReferrer != null) {
+                // Only a page of this site is returned to after the login.
+                if (Request.UrlReferrer != null && Request.UrlReferrer.Host == Request.Url.Host) {
                     ViewState["ReferrerUrl"] = Request.UrlReferrer.ToString ();
                 }
                 else {
-                    ViewState["ReferrerUrl"] = "http://";
+                    ViewState["ReferrerUrl"] = "/Index.aspx";
                 }
             }
             
