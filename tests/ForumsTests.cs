@@ -88,12 +88,47 @@ namespace TorleTia.Tests
 		}
 
 		[Fact]
+		public void AForumListsSearchesAndTakesTheTopicsOfItsOwn()
+		{
+			string tag = Db.Unique("t");
+			WebModules.Forums.Business.Category category = new WebModules.Forums.Business.Category();
+			category.Create("c" + tag, 9);
+			int forum = category.AddForum("f" + tag, "", 1).ID;
+			string name = Db.NewUser();
+			int member = NewMember(name, "m" + tag);
+			NewTopic(forum, tag + " a&b", member);
+			NewTopic(forum, tag + " a&c", member);
+			NewTopic(1, tag + " of forum 1", member);
+
+			Browser user = new Browser();
+			user.SignIn(name, "secret");
+			string html = user.Get("/Forums/Forum.aspx?ForumID=" + forum);
+			Assert.Contains(tag + " a&c</a>", html);
+			Assert.DoesNotContain(tag + " of forum 1", html);
+
+			// The search stays in this forum and keeps the whole key.
+			user.Post(new Dictionary<string, string> { { "SearchKey", tag + " a&b" }, { "btnSearch", "搜索" } });
+			Assert.Contains("/Forums/SearchResult.aspx?ForumID=" + forum + "&", user.Url);
+			Assert.Contains(tag + " a&b</a>", user.Html);
+			Assert.DoesNotContain(tag + " a&c", user.Html);
+
+			// A new topic goes into this forum, and the user is back on its list.
+			user.Get("/Forums/Forum.aspx?ForumID=" + forum);
+			user.Get("/Forums/PostMessage.aspx?Action=NewTopic&ForumID=" + forum);
+			user.Post(new Dictionary<string, string> { { "Subject", "new " + tag }, { "Message", "body" } }, "SubmitMessage");
+			Assert.Equal(forum, Db.Number("SELECT ForumID FROM Forums_Topics WHERE Subject = @p0", "new " + tag));
+			Assert.EndsWith("/Forums/Forum.aspx?ForumID=" + forum, user.Url);
+			Assert.Contains("new " + tag + "</a>", user.Html);
+			category.Delete();
+		}
+
+		[Fact]
 		public void SearchResultFindsSubjectsAndMessagesByPages()
 		{
 			string tag = Db.Unique("t");
 			int member = NewMember(Db.NewUser(), "m" + tag);
 			for (int i = 1; i <= 21; i++) NewTopic(1, tag + " no" + i, member);
-			NewTopic(1, "other subject", member, "message holding x" + tag);
+			NewTopic(1, "other subject", member, "message holding " + tag + "&x");
 
 			Browser browser = new Browser();
 			string html = browser.Get("/Forums/SearchResult.aspx?ForumID=1&SearchKey=" + tag);
@@ -105,9 +140,9 @@ namespace TorleTia.Tests
 			Assert.Equal(2, Regex.Matches(browser.Html, "href=\"Topic.aspx\\?TopicID=").Count);
 			Assert.Contains(tag + " no1</a>", browser.Html);
 
-			// The search button (btForumSearch) searches again with the picked forum.
-			browser.Post(new Dictionary<string, string> { { "SearchKey", "x" + tag }, { "btForumSearch.x", "1" }, { "btForumSearch.y", "1" } });
-			Assert.EndsWith("/Forums/SearchResult.aspx?ForumID=1&SearchKey=x" + tag, browser.Url);
+			// The search button (btForumSearch) searches again with the picked forum and the whole key.
+			browser.Post(new Dictionary<string, string> { { "SearchKey", tag + "&x" }, { "btForumSearch.x", "1" }, { "btForumSearch.y", "1" } });
+			Assert.Contains("/Forums/SearchResult.aspx?ForumID=1&SearchKey=", browser.Url);
 			Assert.Contains(">other subject<", browser.Html);
 			Assert.Equal("1", Label(browser.Html, "TotalPages"));
 		}
@@ -116,7 +151,7 @@ namespace TorleTia.Tests
 		public void TopicShowsItsRepliesCountsClicksAndModeratorsDelete()
 		{
 			string tag = Db.Unique("t");
-			int member = NewMember(Db.NewUser(), "m" + tag);
+			int member = NewMember(Db.NewUser(), "m&" + tag);
 			int topic = NewTopic(1, "subject " + tag, member, "see http://example.com/" + tag + " <b>");
 			NewReply(topic, "first reply " + tag, member);
 			NewReply(topic, "second reply " + tag, member);
@@ -128,8 +163,10 @@ namespace TorleTia.Tests
 			Assert.EndsWith("/err.htm", visitor.Url);
 			string html = visitor.Get(url);
 			Assert.Contains("<title>subject " + tag + "</title>", html);
-			Assert.Contains("作者：m" + tag, html);
-			Assert.Contains("签名：sig of m" + tag, html);
+			// The author's name is shown as text, in the topic and in each reply.
+			Assert.Contains("作者：m&amp;" + tag, html);
+			Assert.Contains("@example.com\">m&amp;" + tag + "</a>", html);
+			Assert.Contains("签名：sig of m&" + tag, html);
 			Assert.Matches("发表时间：\\d{4}/\\d{2}/\\d{2} ", html);
 			Assert.Contains("<a class=forum href=\"http://example.com/" + tag + "\" target=\"_blank\">", html);
 			Assert.Contains("&lt;b&gt;", html);
@@ -182,6 +219,13 @@ namespace TorleTia.Tests
 			Assert.EndsWith("/Forums/Topic.aspx?TopicID=" + topic, user.Url);
 			user.Get("/Forums/PostMessage.aspx?Action=NewReply&TopicID=" + topic);
 			user.Post(new Dictionary<string, string> { { "Message", "reply " + tag } }, "SubmitMessage");
+			Assert.EndsWith("/Forums/Topic.aspx?TopicID=" + topic + "&Display=LastPage", user.Url);
+			Assert.Contains("reply " + tag, user.Html);
+			// Opened from a bookmark (no referrer), the page opens and its cancel goes to the forum.
+			user.Url = null;
+			Assert.Contains("value=\"Re:new " + tag + "\"", user.Get("/Forums/PostMessage.aspx?Action=NewReply&TopicID=" + topic));
+			user.Post(null, "CancelMessage");
+			Assert.EndsWith("/Forums/Forum.aspx?ForumID=1", user.Url);
 			int reply = Db.Number("SELECT ReplyID FROM Forums_Replies WHERE TopicID = @p0 AND Message = @p1", topic, "reply " + tag);
 
 			user.Get("/Forums/PostMessage.aspx?Action=EditTopic&TopicID=" + topic);
@@ -226,6 +270,7 @@ namespace TorleTia.Tests
 			Assert.EndsWith("/Forums/Forum.aspx", user.Url);
 			Assert.Equal("555", Db.Scalar("SELECT Phone FROM Forums_Members WHERE MemberName = @p0", "n" + tag));
 
+			user.Url = null;
 			user.Get("/Forums/MyProfile.aspx");
 			Assert.Contains("修改会员资料", user.Html);
 			Assert.Contains("hello " + tag + "</textarea>", user.Html);

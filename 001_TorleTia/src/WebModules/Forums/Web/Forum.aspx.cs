@@ -41,7 +41,7 @@ namespace TorleTia.WebModules.Forums.Web
 			canModerateForums = (this.Context.User.Identity.IsAuthenticated && ((SitePrincipal)Context.User).HasPermission(SiteRoles.ForumManager));
 			if(Request.Params["ForumID"] == null)
 			{
-				forumID = "0";
+				forumID = "1";
 			}
 			else
 			{
@@ -79,7 +79,7 @@ namespace TorleTia.WebModules.Forums.Web
 			int CurrPage = (PageNumber.Text == "0") ? 1 : int.Parse(PageNumber.Text);
 			TorleTia.WebModules.Forums.Business.Forum f = new TorleTia.WebModules.Forums.Business.Forum();
 
-			DataSet theResults = f.GetTopicsByField(0,CurrPage, out totalRecords);
+			DataSet theResults = f.GetTopics(forumID,CurrPage, out totalRecords);
 			TopicsGrid.DataSource = theResults.Tables[0].DefaultView;
 			TopicsGrid.DataBind();
 
@@ -204,7 +204,7 @@ namespace TorleTia.WebModules.Forums.Web
 
 		private void btnSearch_Click(object sender, System.EventArgs e)
 		{
-			Response.Redirect("SearchResult.aspx?ForumID=1&SearchKey=" + this.SearchKey.Text.Trim());
+			Response.Redirect("SearchResult.aspx?ForumID=" + forumID + "&SearchKey=" + HttpUtility.UrlEncode(this.SearchKey.Text.Trim()));
 		}
 	}
 }

@@ -36,7 +36,7 @@ namespace TorleTia.WebModules.Forums.Web
 			currMember.LoadFromUser(currUser.UserID);
 			if(!IsPostBack)
 			{
-				this.ViewState["ReferrerUrl"] = Request.UrlReferrer.ToString();
+				this.ViewState["ReferrerUrl"] = (Request.UrlReferrer == null) ? "Forum.aspx?ForumID=1" : Request.UrlReferrer.ToString();
 				if(currMember.ID != -1)
 				{
 					//for update

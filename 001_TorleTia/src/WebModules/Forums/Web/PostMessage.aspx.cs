@@ -77,7 +77,7 @@ namespace TorleTia.WebModules.Forums.Web
 			if(!Page.IsPostBack)
 			{
 				Header.TopicID = 2;
-				this.ViewState["ReferrerUrl"] = Request.UrlReferrer.ToString();
+				this.ViewState["ReferrerUrl"] = (Request.UrlReferrer == null) ? "Forum.aspx?ForumID=1" : Request.UrlReferrer.ToString();
 				TorleTia.WebModules.Forums.Business.Forum f = new TorleTia.WebModules.Forums.Business.Forum(forumID);
 				Business.Topic t = new Business.Topic(topicID);
 				Reply r = new Reply(replyID);
@@ -122,7 +122,7 @@ namespace TorleTia.WebModules.Forums.Web
 
 		protected void SubmitMessage_Click(object sender, System.EventArgs e)
 		{
-			TorleTia.WebModules.Forums.Business.Forum f = new TorleTia.WebModules.Forums.Business.Forum(1);
+			TorleTia.WebModules.Forums.Business.Forum f = new TorleTia.WebModules.Forums.Business.Forum(forumID);
 			Business.Topic t = new Business.Topic(topicID);
 			Reply r = new Reply(replyID);
 			
@@ -146,7 +146,7 @@ namespace TorleTia.WebModules.Forums.Web
 					r.Update();
 					break;
 			}
-			Response.Redirect("Forum.aspx");
+			Response.Redirect(this.ViewState["ReferrerUrl"].ToString());
 		}
 		
 

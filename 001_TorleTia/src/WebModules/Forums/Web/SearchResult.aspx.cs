@@ -192,7 +192,7 @@ namespace TorleTia.WebModules.Forums.Web
 
 		private void btForumSearch_Click(object sender, System.Web.UI.ImageClickEventArgs e)
 		{
-			Response.Redirect("SearchResult.aspx?ForumID=" + DdlCategory.SelectedValue + "&SearchKey=" + this.SearchKey.Text);
+			Response.Redirect("SearchResult.aspx?ForumID=" + DdlCategory.SelectedValue + "&SearchKey=" + HttpUtility.UrlEncode(this.SearchKey.Text));
 		}
 
 	}

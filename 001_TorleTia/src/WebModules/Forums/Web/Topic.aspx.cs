@@ -91,7 +91,7 @@ namespace TorleTia.WebModules.Forums.Web
 				}
 			
 			Member m=topic.Member;
-			topicAuthor=topic.Member.MemberName;
+			topicAuthor=HttpUtility.HtmlEncode(topic.Member.MemberName);
 			topicSubject=Helper.ProcessSpecialTags(topic.Subject);
 			topicSignature=topic.Member.Signature;
 			
@@ -108,9 +108,9 @@ namespace TorleTia.WebModules.Forums.Web
 		public string GetAuthorText(object memberName, object eMail, object showEmail)
 		{
 			if(Convert.ToBoolean(showEmail))
-				return string.Format("<a href=\"mailto:{0}\">{1}</a>", eMail.ToString(), memberName.ToString());
+				return string.Format("<a href=\"mailto:{0}\">{1}</a>", HttpUtility.HtmlAttributeEncode(eMail.ToString()), HttpUtility.HtmlEncode(memberName.ToString()));
 			else
-				return memberName.ToString();
+				return HttpUtility.HtmlEncode(memberName.ToString());
 		}
 		public string ProcessTags(object rawText)
 		{
