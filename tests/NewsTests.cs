@@ -116,6 +116,13 @@ namespace TorleTia.Tests
 			admin.Post(new Dictionary<string, string> { { "NewTitle", "text" + title }, { "NewBody", "正文" } }, "AddNew", "UploadedFile", "note.txt", Encoding.UTF8.GetBytes("not a picture"));
 			Assert.Contains("无效的图形格式", admin.Html);
 			Assert.Equal(0, Db.Number("SELECT COUNT(*) FROM News_Items WHERE Title = @p0", "text" + title));
+
+			// A picture that cannot be saved (its name too long for the folder) is reported, and no news is stored.
+			admin.Get("/Admin/News/News.aspx?NewsCateID=" + category.NewsCateID);
+			admin.Post(new Dictionary<string, string> { { "Create", "添加新闻" } });
+			admin.Post(new Dictionary<string, string> { { "NewTitle", "long" + title }, { "NewBody", "正文" } }, "AddNew", "UploadedFile", new string('x', 250) + ".png", png);
+			Assert.Contains("新闻图片上载失败", admin.Html);
+			Assert.Equal(0, Db.Number("SELECT COUNT(*) FROM News_Items WHERE Title = @p0", "long" + title));
 		}
 
 		[Fact]

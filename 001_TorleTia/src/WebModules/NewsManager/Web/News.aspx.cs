@@ -200,6 +200,8 @@ namespace TorleTia.WebModules.NewsManager.Web
 					catch (Exception exception) 
 					{
 						AddNewError.Text = "新闻图片上载失败!" + exception.Message; 
+						AddNewError.Visible = true;
+						return ;
 					}
 				}
 				else //如果没有图片,则放置0

@@ -139,12 +139,13 @@ namespace TorleTia.WebModules.ProductManager.Web {
 					}	
 					string productPictPath =Server.MapPath("/ProdPic/");
 					//文件名和年月日时分秒
-					fileName = System.DateTime.Now.ToString("yyMMddmmss")+ System.IO.Path.GetFileName(ctlFile.PostedFile.FileName);
+					fileName = System.DateTime.Now.ToString("yyMMddHHmmss")+ System.IO.Path.GetFileName(ctlFile.PostedFile.FileName);
 
 					try {
 						ctlFile.PostedFile.SaveAs(System.IO.Path.Combine(productPictPath,fileName));
 					} catch(Exception ex) {
 						AddNewError.Text = "产品图片上载失败!"+ex.Message;
+						return;
 					}
 				}
 				product.ProdCateID=prodCateID;
@@ -206,12 +207,13 @@ namespace TorleTia.WebModules.ProductManager.Web {
 					}
 					string productPictPath =Server.MapPath("/ProdPic/");
 					//产生文件名 文件名和上传时间组合而成
-					fileName = System.DateTime.Now.ToString("yyMMddmmss")+ System.IO.Path.GetFileName(UploadedFile1.PostedFile.FileName);
+					fileName = System.DateTime.Now.ToString("yyMMddHHmmss")+ System.IO.Path.GetFileName(UploadedFile1.PostedFile.FileName);
 
 					try {
 						UploadedFile1.PostedFile.SaveAs(System.IO.Path.Combine(productPictPath,fileName));
 					} catch(Exception ex) {
 						AddNewError.Text = "产品图片上载失败!"+ex.Message;
+						return;
 					}
 
 				} 
