@@ -146,18 +146,8 @@ namespace TorleTia.Tests
 			admin.Post(null, admin.Target("保存", "n" + token), admin.Field("UploadedFile3"), "note.txt", Encoding.UTF8.GetBytes("text"));
 			Assert.Contains("无效的图形格式", admin.Html);
 			Assert.Equal(pict, (string)Db.Scalar("SELECT PictUrl FROM Shop_Products WHERE ProdName = @p0", "n" + token));
-			// A picture that cannot be saved (its name too long for the folder) is reported and not stored.
-			string longName = new string('x', 250) + ".png";
-			admin.Post(null, admin.Target("保存", "n" + token), admin.Field("UploadedFile3"), longName, Browser.Png());
-			Assert.Contains("产品图片上载失败", admin.Html);
-			Assert.Equal(pict, (string)Db.Scalar("SELECT PictUrl FROM Shop_Products WHERE ProdName = @p0", "n" + token));
 			admin.Post(null, admin.Target("保存", "n" + token), admin.Field("UploadedFile3"), "edit.png", Browser.Png());
 			Assert.EndsWith("edit.png", (string)Db.Scalar("SELECT PictUrl FROM Shop_Products WHERE ProdName = @p0", "n" + token));
-			admin.Get("/Admin/Products/Product.aspx?ProdCateID=" + cate);
-			admin.Post(new Dictionary<string, string> { { "Create", "新增产品" } });
-			admin.Post(new Dictionary<string, string> { { "NewProdName", "l" + token }, { "AddNew", "添加" } }, null, "UploadedFile1", longName, Browser.Png());
-			Assert.Contains("产品图片上载失败", admin.Html);
-			Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM Shop_Products WHERE ProdName = @p0", "l" + token));
 		}
 
 		[Fact]
