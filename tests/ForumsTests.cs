@@ -209,12 +209,12 @@ namespace TorleTia.Tests
 			Assert.EndsWith("/Forums/Topic.aspx?TopicID=" + topic, user.Url);
 			user.Get("/Forums/PostMessage.aspx?Action=NewReply&TopicID=" + topic);
 			user.Post(new Dictionary<string, string> { { "Message", "reply " + tag } }, "SubmitMessage");
+			int reply = Db.Number("SELECT ReplyID FROM Forums_Replies WHERE TopicID = @p0 AND Message = @p1", topic, "reply " + tag);
 			// Opened from a bookmark (no referrer), the page opens and its cancel goes to the forum.
 			user.Url = null;
 			Assert.Contains("value=\"Re:new " + tag + "\"", user.Get("/Forums/PostMessage.aspx?Action=NewReply&TopicID=" + topic));
 			user.Post(null, "CancelMessage");
 			Assert.EndsWith("/Forums/Forum.aspx?ForumID=1", user.Url);
-			int reply = Db.Number("SELECT ReplyID FROM Forums_Replies WHERE TopicID = @p0 AND Message = @p1", topic, "reply " + tag);
 
 			user.Get("/Forums/PostMessage.aspx?Action=EditTopic&TopicID=" + topic);
 			Assert.Contains("/Users/Login.aspx?ShowError=2", user.Url);
